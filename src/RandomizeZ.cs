@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class RandomizeZ : MonoBehaviour
+{
+	private float minZ;
+
+	private float maxZ = 360f;
+
+	protected void Start()
+	{
+		// Only the Z tilt is randomized, anywhere from 0 to 360 degrees; X and Y angles are kept.
+		base.transform.localEulerAngles = new Vector3(base.transform.localEulerAngles.x, base.transform.localEulerAngles.y, Random.Range(minZ, maxZ));
+	}
+}
