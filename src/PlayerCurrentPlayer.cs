@@ -32,6 +32,7 @@ public class PlayerCurrentPlayer : MonoBehaviour
     private void GetPlayerData()
     {
         PlayerDataGameObject = GameObject.Find("PlayerData");
+        PlayerDataGameObject.GetComponent<PlayerData>().CheckIfPlayersNeedToBeUnlocked();
         PlayerDataGameObject.GetComponent<PlayerData>().SetCurrentPlayerStats(currentPlayerSelected);
 
         //ASSIGN ALL INFORMATION

@@ -205,13 +205,14 @@ public class PlayerPopup : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Saves the viewed character as active; SelectPlayer then sees viewed == selected only after
-	/// PlayerStatus reloads currentPlayerSelected, which this method does not call.
+	/// Saves the viewed character as active; PlayerStatus reloads currentPlayerSelected first, as the
+	/// purchase path does, so SelectPlayer sees viewed == selected.
 	/// </summary>
 	public void ButtonSelectPlayer ()
 	{
 		PlayerPrefs.SetInt("playerSelected", currentViewedPlayer);
 		PlayerPrefs.Save ();
+		PlayerStatus ();
 		SelectPlayer (currentViewedPlayer);
 	}
 

@@ -91,6 +91,7 @@ public class PlayerScreen : MonoBehaviour
         //SET SKILL POINTS 
         PlayerSkillPointsAvailable = playerSkillPointsEarned - playerSkillPointsUsed;
         PlayerSkillPointsAvailableTextUI.text = PlayerSkillPointsAvailable.ToString();
+        CheckIfNoSkillButtonsAreActive(PlayerSkillPointsAvailable);
 
         //SET PLAYER RANK TREE
         PlayerRankTreeGameObject = GameObject.Find("PlayerRankTree");
