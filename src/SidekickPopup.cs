@@ -331,6 +331,10 @@ public class SidekickPopup : MonoBehaviour
         // Saved at once so the choice survives the app closing before the next save.
         PlayerPrefs.Save();
 
+        // Reloads the selected index first, as the purchase path does, so the detail view shows
+        // this sidekick as selected.
+        SidekickStatus();
+
         //update the info from this button selected to show this button highlighted
         SelectSidekick(currentViewedSidekick);
     }

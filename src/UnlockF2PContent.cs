@@ -227,9 +227,8 @@ public class UnlockF2PContent : MonoBehaviour
 	
 	void PlayerRank()
 	{
-        // Sets the rank to the last index of XPLevels, the highest rank, e.g. 20 levels gives rank
-        // 19.
-        PlayerPrefs.SetInt("currentRank", PlayerData.Instance.GetComponent<PlayerData>().XPLevels.Length-1);
+        // Sets the rank to ChangePlayerRankTo, as the coin and medal switches use their values.
+        PlayerPrefs.SetInt("currentRank", ChangePlayerRankTo);
         
         PlayerPrefs.Save();
 	}
