@@ -226,7 +226,7 @@ namespace UnityEngine
         {
             Vector3 oc = o - c;
             float b = Vector3.Dot(oc, d), q = oc.sqrMagnitude - r * r;
-            if (q <= 0) return 0;
+            if (q <= 0) return -1; // as in Unity, a ray does not hit a collider it starts inside
             float disc = b * b - q;
             if (disc < 0) return -1;
             float t = -b - (float)Math.Sqrt(disc);
@@ -236,6 +236,7 @@ namespace UnityEngine
         static float RayBox(Vector3 o, Vector3 d, Collider box)
         {
             Vector3 c = box.WorldCenter, h = box.HalfSize;
+            if (Math.Abs(o.x - c.x) <= h.x && Math.Abs(o.y - c.y) <= h.y && Math.Abs(o.z - c.z) <= h.z) return -1;
             float tmin = 0, tmax = float.MaxValue;
             float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, mins = { c.x - h.x, c.y - h.y, c.z - h.z }, maxs = { c.x + h.x, c.y + h.y, c.z + h.z };
             for (int i = 0; i < 3; i++)
