@@ -14,8 +14,8 @@ public class SpawnSidekickOnLevelStart : MonoBehaviour {
 	void Start () {
 		// Hide the spawn point's marker sprite so only the spawned sidekick is visible.
 		SidekickSpawnPoint.GetComponent<SpriteRenderer>().enabled = false;
-		IsSidekickButtonUnlocked = PlayerPrefs.GetInt("sidekickButtonUnlocked");
-		// An unset key reads as 0, so no sidekick spawns until the button is unlocked.
+		IsSidekickButtonUnlocked = PlayerPrefs.GetInt("sidekick" + PlayerPrefs.GetInt("sidekickSelected") + "Purchased");
+		// An unset key reads as 0, so no sidekick spawns until the selected one is purchased.
 		if (IsSidekickButtonUnlocked > 0){
 			currentSidekickSelected = PlayerPrefs.GetInt("sidekickSelected");
 			SpawnSidekick();
