@@ -1130,7 +1130,7 @@ public class Sidekick : MonoBehaviour, Damageable
 
 				Transform bulletLeftAverageInstanceKnife = PoolManager.Pools["Projectiles"].Spawn(PoolManager.Pools["Projectiles"].prefabs[knifeBulletPrefab.name], bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
-				LevelControl.IncrementPlayerKnifeStabsTotal(1);
+				LevelControl.IncrementSidekickKnifeStabsTotal(1);
 
 				break;
 
