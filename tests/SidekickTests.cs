@@ -102,7 +102,7 @@ public class SidekickTests
         Assert.True(sidekick.transform.position.x > 2);
         Vector3 aim = Player.Current.ReticuleTransform.position - sidekick.transform.position;
         Assert.True(Vector3.Dot(sidekick.transform.up, new Vector3(aim.x, aim.y, 0).normalized) > 0.99f);
-        // Two shots a second apart by the weapon's rate, counted as the sidekick's own.
+        // Two shots in the second (0.5 s apart), counted as the sidekick's own, the knife too.
         Assert.Equal(selected == 0 ? 2 : 0, LevelControl.sidekickBulletsFiredOnThisLevel);
         Assert.Equal(selected == 1 ? 2 : 0, LevelControl.sidekickKnifeStabsOnThisLevel);
         Assert.Equal(0, LevelControl.playerKnifeStabsOnThisLevel);
