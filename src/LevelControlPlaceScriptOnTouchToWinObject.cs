@@ -176,7 +176,7 @@ public class LevelControlPlaceScriptOnTouchToWinObject : MonoBehaviour {
 	
 	public void CallGameOverFromSidekick()
 	{
-		
+		stopDoingThis = true;
 
 		if(customGameOverMessage != null && wantCustomGameOverMessage)
 		{
