@@ -11,7 +11,8 @@ using Xunit;
 
 /// <summary>
 /// J13 (touch to win, rescue, escort, the truck) and J14 (keys and doors), each through mission 3
-/// built in code: camera, LevelControl, the player at the origin and the test's own objects.
+/// built in code: camera, LevelControl, the key inventory, the player at the origin and the test's
+/// own objects.
 /// </summary>
 public class TouchKeysDoorsTests
 {
@@ -49,6 +50,7 @@ public class TouchKeysDoorsTests
             Hurtable(player, p);
             Host.Set(player, "lineRenderer", p.AddComponent<LineRenderer>());
             Host.Set(player, "reticule", new GameObject("Reticule").transform);
+            Inventory();
             build();
         });
         Host.LoadScene("Mission3");
@@ -154,12 +156,11 @@ public class TouchKeysDoorsTests
     [InlineData("anySidekickTouchesObjectToWin", "PLAYER", false)]
     public void WhoMayTouchTheExit(string flag, string toucher, bool wins)
     {
-        var mates = new List<Sidekick>();
         Mission(LevelControl.WinConditions.TouchGameObject, () =>
         {
             Exit((flag, true), ("specificSidekickGameObjectName", "Medic"), ("dontHideSidekickOnLevelComplete", true));
-            mates.Add(Mate("Mate", new Vector3(-1.5f, 1, 0)));
-            mates.Add(Mate("Medic", new Vector3(-1.5f, -1, 0)));
+            Mate("Mate", new Vector3(-1.5f, 1, 0));
+            Mate("Medic", new Vector3(-1.5f, -1, 0));
         });
         Host.Step(5);
         Walk(GameObject.Find(toucher).transform, 3, 0);
@@ -181,13 +182,9 @@ public class TouchKeysDoorsTests
             for (int i = 0; i < 3; i++) mates.Add(Mate("Hostage" + i, new Vector3(-1.5f, i - 1, 0)));
         });
         Host.Step(5);
-        foreach (var m in mates.Take(2))
-        {
-            if (rescue) Walk(m, 3, 0); else Kill(m);
-            Host.Step(2);
-            Assert.False(LevelControl.touchToWinComplete);
-            if (rescue) break;
-        }
+        if (rescue) Walk(mates[0], 3, 0); else Kill(mates[0]);
+        Host.Step(2);
+        Assert.False(LevelControl.touchToWinComplete || LevelControl.hasPlayerLostTheGame);
         if (rescue)
         {
             Assert.False(mates[0].gameObject.activeSelf);
@@ -200,6 +197,7 @@ public class TouchKeysDoorsTests
         }
         else
         {
+            Kill(mates[1]);
             Host.StepSeconds(3);
             Assert.Equal("The hostages are lost!", level.gameOverTextUI.text);
             Assert.Equal(2, PlayerPrefs.GetInt("newMissionComplete"));
@@ -305,7 +303,6 @@ public class TouchKeysDoorsTests
         var keys = new List<KeyPickup>();
         Mission(LevelControl.WinConditions.CollectKeys, () =>
         {
-            Inventory();
             keys.Add(Key(KeyPickup.Keys.RedKey, new Vector3(0, 3, 0)));
             keys.Add(Key(KeyPickup.Keys.GreenKey, new Vector3(3, 0, 0)));
             keys.Add(Key(KeyPickup.Keys.BlueKey, new Vector3(0, -3, 0)));
@@ -332,7 +329,7 @@ public class TouchKeysDoorsTests
     [Fact]
     public void KeysAreResetWhenThePlayerDies()
     {
-        Mission(LevelControl.WinConditions.None, () => { Inventory(); Key(KeyPickup.Keys.YellowKey, new Vector3(3, 0, 0)); });
+        Mission(LevelControl.WinConditions.None, () => Key(KeyPickup.Keys.YellowKey, new Vector3(3, 0, 0)));
         Host.Step(5);
         Walk(player, 3, 0);
         Host.Step(2);
@@ -375,7 +372,6 @@ public class TouchKeysDoorsTests
         var help = new Sprite();
         Mission(LevelControl.WinConditions.None, () =>
         {
-            Inventory();
             Key(KeyPickup.Keys.GreenKey, new Vector3(0, 3, 0));
             mate = Mate("Mate", new Vector3(-1.5f, 0, 0));
             door = Door(new Vector3(1, 0, 0), ("doorRequiresKey", true), ("showLockedDoorMessage", true),
