@@ -832,10 +832,10 @@ public class Player : MonoBehaviour, Damageable {
     private void UpdateInput() {
         InControl.InputDevice inputDevice = InControl.InputManager.ActiveDevice;
 
-        // Both mouse movement and the stick select AnalogueInput; MouseInput applies only as the
-        // starting default until one of them moves past 0.2.
+        // Mouse movement selects MouseInput and the stick AnalogueInput, each once past 0.2; the
+        // mode stays until the other one moves. MouseInput is the starting default.
         if (Input.GetAxis("Mouse X") > 0.2f || Input.GetAxis("Mouse Y") > 0.2f) {
-            _reticuleMode = ReticuleMode.AnalogueInput;
+            _reticuleMode = ReticuleMode.MouseInput;
         } else if (inputDevice.RightStick.Value.magnitude > 0.2f) {
             _reticuleMode = ReticuleMode.AnalogueInput;
         }
