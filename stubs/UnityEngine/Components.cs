@@ -82,7 +82,7 @@ namespace UnityEngine
             }
         }
 
-        public float aspect => (float)Screen.width / Screen.height;
+        internal float aspect => (float)Screen.width / Screen.height;
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {

@@ -15,27 +15,23 @@ namespace UnityEngine
         public static float timeScale { get => scale; set => scale = value; }
         public static float time => scaledTime;
         public static float deltaTime => inFixedStep ? Host.FixedStep : unscaledDelta * scale;
-        public static float unscaledTime { get; private set; }
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
             frameCount++;
             unscaledDelta = dt;
-            unscaledTime += dt;
             scaledTime += dt * scale;
         }
 
-        internal static void Reset() { scale = 1f; scaledTime = 0; unscaledDelta = 0; unscaledTime = 0; frameCount = 0; }
+        internal static void Reset() { scale = 1f; scaledTime = 0; unscaledDelta = 0; frameCount = 0; }
     }
 
     public static class Debug
     {
-        /// <summary>The log is printed only when the host turns Quiet off.</summary>
-        public static bool Quiet = true;
-        public static readonly List<string> Errors = new List<string>();
-        public static void Log(object message) { if (!Quiet) Console.WriteLine(message); }
-        public static void LogError(object message) { Errors.Add(message?.ToString()); if (!Quiet) Console.Error.WriteLine(message); }
+        /// <summary>The log is not printed; errors go to the error stream.</summary>
+        public static void Log(object message) { }
+        public static void LogError(object message) => Console.Error.WriteLine(message);
     }
 
     public static class PlayerPrefs
@@ -65,8 +61,6 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { Load(); return ints.TryGetValue(key, out int v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Load(); ints[key] = value; }
-        public static bool HasKey(string key) { Load(); return ints.ContainsKey(key); }
-        public static void DeleteAll() { Load(); ints.Clear(); }
 
         public static void Save()
         {

@@ -9,7 +9,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyConstraints { None = 0, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64 }
-    public enum ForceMode { Force, Impulse }
 
     public class Rigidbody : Component
     {
@@ -17,19 +16,16 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float drag;
         public float angularDrag = 0.05f;
-        public float mass = 1f;
-        public bool isKinematic;
         public RigidbodyConstraints constraints;
 
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode) => velocity += mode == ForceMode.Force ? force * (Host.FixedStep / mass) : force / mass;
+        /// <summary>A force over one fixed step, on a body of unit mass.</summary>
+        public void AddForce(Vector3 force) => velocity += force * Host.FixedStep;
     }
 
     public class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Vector3 center;
         public Rigidbody attachedRigidbody
         {
             get
@@ -43,7 +39,7 @@ namespace UnityEngine
             }
         }
 
-        internal Vector3 WorldCenter => transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, center);
+        internal Vector3 WorldCenter => transform.position;
         internal virtual float Radius => 0f;
         internal virtual Vector3 HalfSize => new Vector3(Radius, Radius, Radius);
         internal virtual bool IsBox => false;
@@ -81,9 +77,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
     }
 
     public struct LayerMask
@@ -103,7 +96,6 @@ namespace UnityEngine
             return names.Count - 1;
         }
 
-        public static int GetMask(params string[] layerNames) => layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n));
     }
 
     public static class Physics
@@ -122,7 +114,6 @@ namespace UnityEngine
         {
             foreach (var rb in Host.SceneObjects().SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
             {
-                if (rb.isKinematic) continue;
                 rb.transform.position += rb.velocity * dt;
                 if (rb.drag > 0) rb.velocity *= Math.Max(0f, 1f - rb.drag * dt);
             }
@@ -216,7 +207,7 @@ namespace UnityEngine
                 if (t >= 0 && t <= maxDistance && t < best)
                 {
                     best = t;
-                    hit = new RaycastHit { collider = c, distance = t, point = origin + d * t };
+                    hit = new RaycastHit { collider = c };
                 }
             }
             return best != float.MaxValue;
