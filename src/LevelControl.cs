@@ -611,10 +611,9 @@ public class LevelControl : MonoBehaviour
                     // must be gone; with 2, two may still be alive.
                     if (numEnemiesOnSceneToWin >= numEnemiesOnScene)
                     {
-                        // For the combined condition the first pass only marks the waves as done
-                        // and stops the wave loop. Completion comes on a later frame when the
-                        // enemy count is still at or under the limit, so the level ends one frame
-                        // after the count is first met.
+                        // For the combined condition this marks the enemies as killed; the
+                        // level completes here once the wave loop has marked the waves as
+                        // defeated, or in the wave loop once the last wave is defeated.
                         if (selectedWinCondition == "DefeatWavesAndKillEnemies")
                         {
                             if (allWavesHaveBeenDefeated)
@@ -623,8 +622,7 @@ public class LevelControl : MonoBehaviour
                             }
                             else
                             {
-                                allWavesHaveBeenDefeated = true;
-                                runWavesOnThisLevel = false; //stop the wave logic, so the player can't win yet
+                                allEnemiesHaveBeenKilled = true;
                             }
                         }
                         else if (selectedWinCondition == "KillAllEnemies")
@@ -818,8 +816,8 @@ public class LevelControl : MonoBehaviour
                 {
                     if (selectedWinCondition == "DefeatWavesAndKillEnemies")
                     {
-                        // allEnemiesHaveBeenKilled is never set true in this class, so the
-                        // combined condition completes only through the enemy count in Update.
+                        // Update sets allEnemiesHaveBeenKilled once the enemy count is met;
+                        // until then the waves are marked defeated and Update completes the level.
                         if (allEnemiesHaveBeenKilled)
                         {
                             isLevelComplete = true;
