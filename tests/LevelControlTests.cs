@@ -24,6 +24,7 @@ public class LevelControlTests
     void Load(LevelControl.WinConditions win, int difficulty = 2, Action<LevelControl> setup = null)
     {
         Host.Reset();
+        StatsLevelComplete.instance = null; // a persistent singleton: the last test's would survive
         PlayerPrefs.SetInt("currentDifficulty", difficulty);
         Host.AddScene(Summary, 10, () => { });
         Host.AddScene("Mission3", Mission, () =>
@@ -109,5 +110,72 @@ public class LevelControlTests
         Assert.Equal("2", stats.EnemiesKilledTextUI.text);
         Assert.Equal("( 100% )", stats.PlayerEnemyKillPercentageTextUI.text);
         Assert.Equal("missionComplete", UnityEngine.Analytics.Analytics.Sent.Last().name);
+    }
+
+    [Fact]
+    public void LostMission_GameOverShowsTheKillerSlowsTimeAndSavesAFailure()
+    {
+        GameObject a = null;
+        Load(LevelControl.WinConditions.KillAllEnemies, 2, l => { a = Enemy("Enemy A", Vector3.zero); Enemy("Enemy B", Vector3.right); });
+        Host.StepSeconds(1f);
+        Shoot(a);
+        // What the player's death does when a rocket kills him.
+        LevelControl.IncrementPlayerDeathsByRocketsTotal();
+        LevelControl.SetGameOverText(2);
+        LevelControl.GameOver();
+        float slowest = 1f, last = 1f;
+        Assert.True(Host.Step(1200, () =>
+        {
+            if (SceneManager.GetActiveScene().name == Summary) return true;
+            slowest = Math.Min(slowest, last = Time.timeScale);
+            return false;
+        }));
+        Assert.InRange(slowest, 0.25f, 0.31f);
+        Assert.InRange(last, 0.99f, 1.03f);
+        Assert.False(Done);
+        Assert.Equal("Death by Rocket!", lc.gameOverTextUI.text);
+        Assert.Contains("GameOver", Host.Get<Animator>(lc, "gameOverAnimation").triggers);
+        foreach (var (key, value) in new[] { ("newMissionComplete", 2), ("lastLevelResult", 0), ("level3", 0), ("highestLevel", 0),
+            ("totalEnemiesKilled", 1), ("totalPlayerDeathsByRockets", 1), ("lastLevelKillsByPlayer", 1) })
+            Assert.Equal((key, value), (key, PlayerPrefs.GetInt(key)));
+        Assert.Equal("missionFailed", UnityEngine.Analytics.Analytics.Sent.Last().name);
+    }
+
+    // Each condition gets every other kind of progress first (not enough), then its own step.
+    // Steps: t touch object, b "Boss" destroyed, 1/3 key collected, k a kill counted, g "Grunt"
+    // destroyed, w the counting wait (2 s) passed.
+    [Theory]
+    [InlineData(LevelControl.WinConditions.None, "tb13kkgw", "", false)]
+    [InlineData(LevelControl.WinConditions.TouchGameObject, "b13kkgw", "t", true)]
+    [InlineData(LevelControl.WinConditions.KillSpecificEnemy, "t13kkgw", "b", true)]
+    [InlineData(LevelControl.WinConditions.KillSpecificEnemyAndTouchGameobject, "b13kkgw", "t", true)]
+    [InlineData(LevelControl.WinConditions.KillSpecificEnemyAndTouchGameobject, "t13kkgw", "b", true)]
+    [InlineData(LevelControl.WinConditions.CollectKeys, "tb1kkgw", "3", true)]
+    [InlineData(LevelControl.WinConditions.KillNumberOfEnemies, "tb13kgw", "k", true)]
+    [InlineData(LevelControl.WinConditions.KillAllEnemies, "t13kkg", "w", true)]
+    public void WinConditions_CompleteWhenAndOnlyWhenMet(LevelControl.WinConditions win, string before, string last, bool won)
+    {
+        GameObject boss = null, grunt = null;
+        Load(win, 2, l =>
+        {
+            l.numEnemiesOnSceneToWin = 1;
+            boss = new GameObject("Boss") { tag = "Enemy" };
+            grunt = new GameObject("Grunt") { tag = "Enemy" };
+        });
+        Host.StepSeconds(0.5f);
+        void Do(char step)
+        {
+            if (step == 't') LevelControl.touchToWinComplete = true;
+            if (step == 'b') UnityEngine.Object.Destroy(boss);
+            if (step == 'g') UnityEngine.Object.Destroy(grunt);
+            if (step == '1' || step == '3') KeyInventory.checkIfPlayerHasKeys(step - '0');
+            if (step == 'k') LevelControl.IncrementKillTotal();
+            Host.StepSeconds(step == 'w' ? 2f : 0.1f);
+        }
+        foreach (char step in before) Do(step);
+        Assert.False(Done);
+        foreach (char step in last) Do(step);
+        Assert.Equal(won, Done);
+        Assert.Equal(won ? Summary : "Mission3", StepUntilSummary() ? Summary : "Mission3");
     }
 }
