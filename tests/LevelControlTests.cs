@@ -50,7 +50,7 @@ public class LevelControlTests
             foreach (var f in new[] { "levelCompleteAnimation", "gameOverAnimation" }) Host.Set(lc, f, New<Animator>(f));
             foreach (var f in new[] { "levelCompleteSfx", "gameOverSfx", "msgSFX" }) Host.Set(lc, f, New<AudioSource>(f));
             Host.Set(lc, "hud", hud);
-            Host.Set(lc, "spawnEffect", Host.Prefab("SpawnEffect"));
+            Host.Set(lc, "spawnEffect", Host.Prefab("SpawnEffect", g => g.tag = "SpawnFx"));
             Host.Set(lc, "spawnPoint", new GameObject("SpawnPoint") { transform = { position = new Vector3(10, 5, 0) } }.transform);
             Host.Set(lc, "waves", new Wave[0]);
             Host.Set(lc, "keyNumsToCollectList", new[] { 1, 3 });
@@ -177,5 +177,99 @@ public class LevelControlTests
         foreach (char step in last) Do(step);
         Assert.Equal(won, Done);
         Assert.Equal(won ? Summary : "Mission3", StepUntilSummary() ? Summary : "Mission3");
+    }
+
+    static GameObject[] Enemies() => GameObject.FindGameObjectsWithTag("Enemy");
+    static Wave NewWave(string text, string prefab, int count) =>
+        new Wave { text = text, prefabEnemy1 = Host.Prefab(prefab, g => g.tag = "Enemy"), numEnemy1 = count };
+
+    [Fact]
+    public void DefeatAllWaves_ShowsEachWaveSpawnsItAtTheSpawnPointAndWaitsForItsEnemies()
+    {
+        Load(LevelControl.WinConditions.DefeatAllWaves, 2, l => Host.Set(l, "waves", new[] { NewWave("Wave one", "Grunt", 2), NewWave("Wave two", "Heavy", 1) }));
+        Host.StepSeconds(2f);
+        Assert.Equal("Wave one", hud.WaveText);
+        Assert.Equal(1, Host.Get<AudioSource>(lc, "msgSFX").plays);
+        Host.StepSeconds(4.3f);
+        Assert.Equal(2, Enemies().Length);
+        Assert.All(Enemies(), e => Assert.InRange(Vector3.Distance(e.transform.position, new Vector3(10, 5, 0)), 0f, 1.001f));
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("SpawnFx").Length);
+        Host.StepSeconds(30f);
+        Assert.Equal(0, GameObject.FindGameObjectsWithTag("SpawnFx").Length);
+        Assert.Equal(2, Enemies().Length);
+        Assert.False(Done);
+
+        foreach (var e in Enemies()) UnityEngine.Object.Destroy(e);
+        Host.StepSeconds(2f);
+        Assert.Equal("Wave two", hud.WaveText);
+        Host.StepSeconds(4f);
+        Assert.Equal("Heavy(Clone)", Assert.Single(Enemies()).name);
+        Assert.False(Done);
+        UnityEngine.Object.Destroy(Enemies()[0]);
+        Host.Step(3);
+        Assert.True(Done);
+        Assert.True(StepUntilSummary());
+    }
+
+    // MEND: the combined condition needs the waves defeated and the enemies killed, in either order.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void DefeatWavesAndKillEnemies_NeedsBoth(bool guardKilledLast)
+    {
+        GameObject guard = null;
+        Load(LevelControl.WinConditions.DefeatWavesAndKillEnemies, 2, l =>
+        {
+            Host.Set(l, "waves", new[] { NewWave("Wave one", "Grunt", 1) });
+            guard = new GameObject("Guard") { tag = "Enemy" };
+        });
+        Host.StepSeconds(1f);
+        if (!guardKilledLast) UnityEngine.Object.Destroy(guard);
+        Host.StepSeconds(2f);
+        Assert.False(Done);
+        Host.StepSeconds(6f);
+        var grunt = Enemies().Single(e => e.name == "Grunt(Clone)");
+        Assert.False(Done);
+        UnityEngine.Object.Destroy(grunt);
+        Host.StepSeconds(1f);
+        Assert.Equal(!guardKilledLast, Done);
+        UnityEngine.Object.Destroy(guard);
+        Host.Step(3);
+        Assert.True(Done);
+    }
+
+    // "level{n}" keeps the hardest difficulty the mission was won on; "highestLevel" only rises.
+    [Theory]
+    [InlineData(3, 5, 1, 3, 5)]
+    [InlineData(1, 2, 4, 4, 3)]
+    public void Win_RaisesButNeverLowersTheSavedLevelAndHighestLevel(int saved, int highest, int played, int level3, int highestAfter)
+    {
+        Load(LevelControl.WinConditions.TouchGameObject, played, l =>
+        {
+            PlayerPrefs.SetInt("level3", saved);
+            PlayerPrefs.SetInt("highestLevel", highest);
+        });
+        Host.Step();
+        LevelControl.touchToWinComplete = true;
+        Assert.True(StepUntilSummary());
+        Assert.Equal((level3, highestAfter, played, 1), (PlayerPrefs.GetInt("level3"), PlayerPrefs.GetInt("highestLevel"),
+            PlayerPrefs.GetInt("lastLevelResult"), PlayerPrefs.GetInt("newMissionComplete")));
+    }
+
+    [Theory]
+    [InlineData(0, "GameOverDeathByTouch")]
+    [InlineData(1, "GameOverDeathByBullet")]
+    [InlineData(2, "GameOverDeathByRocket")]
+    [InlineData(3, "GameOverDeathByGrenade")]
+    [InlineData(4, "GameOverDeathByFlame")]
+    [InlineData(5, "GameOverDeathByKnife")]
+    [InlineData(6, "GameOverDeathByLandmine")]
+    [InlineData(7, "GameOverDeathByExplosion")]
+    [InlineData(-1, "GameOverDeathByExplosion")]
+    public void SetGameOverText_PicksTheInspectorMessageForTheKillersType(int type, string field)
+    {
+        Load(LevelControl.WinConditions.None);
+        LevelControl.SetGameOverText(type);
+        Assert.Equal(Host.Get<string>(lc, field), LevelControl.gameOverTextMessage);
     }
 }
