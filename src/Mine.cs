@@ -57,7 +57,7 @@ public class Mine : MonoBehaviour
                     Destroy(gameObject);
                 }
                 
-                collisionInfo.gameObject.GetComponent<Player>().TakeDamage(transform.position, collisionInfo.relativeVelocity, damageInflicted, ("Nobody"), 0);
+                collisionInfo.gameObject.GetComponent<Player>().TakeDamage(transform.position, collisionInfo.relativeVelocity, damageInflicted, ("Nobody"), 6);
             }
             
         }
@@ -75,7 +75,7 @@ public class Mine : MonoBehaviour
                 Destroy(gameObject);
             }
 
-            collisionInfo.gameObject.GetComponent<Sidekick>().TakeDamage(transform.position, collisionInfo.relativeVelocity, damageInflicted, ("Nobody"), 0);
+            collisionInfo.gameObject.GetComponent<Sidekick>().TakeDamage(transform.position, collisionInfo.relativeVelocity, damageInflicted, ("Nobody"), 6);
         }
     }
 
