@@ -1,0 +1,155 @@
+using System;
+using Rotorz.FreeScripts;
+using Rotorz.PixelCameraKit;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>J20 power-ups and J21 hazards, in mission 1 built in code around a player at the origin.</summary>
+public class PowerUpHazardTests
+{
+    Player player;
+    Text gameOverText;
+
+    void Mission(Action build)
+    {
+        Host.Reset();
+        InControl.InputManager.ActiveDevice = new InControl.InputDevice();
+        Player.rapidSpeedEnabled = Player.playerScaleEnabled = Player.invincibilityEnabled = false;
+        Player.secondsSinceRapidSpeedBegan = Player.secondsSincePlayerScaleBegan = 0;
+        Player.adjustableSpeedRate = Player.newPlayerScale = 1;
+        MeleeAttack.isAttacking = true;
+        Host.AddScene("Mission1", 1, () =>
+        {
+            var cam = new GameObject("Main Camera") { tag = "MainCamera" };
+            cam.AddComponent<Camera>(); cam.AddComponent<PixelCamera>(); cam.AddComponent<CameraMovement>();
+            new GameObject("Stats").AddComponent<StatsLevelComplete>();
+            var level = new GameObject("LevelControl").AddComponent<LevelControl>();
+            level.dragMainCameraHere = level.gameObject.AddComponent<AudioSource>();
+            level.gameOverTextUI = gameOverText = new GameObject("GameOverText").AddComponent<Text>();
+            Host.Set(level, "waves", new Wave[0]);
+
+            var p = new GameObject("PLAYER") { tag = "Player" };
+            p.AddComponent<Rigidbody>(); p.AddComponent<SphereCollider>(); p.AddComponent<SimpleMotor>(); p.AddComponent<Animator>();
+            player = p.AddComponent<Player>();
+            Host.Set(player, "startingHP", 10); // 13 HP on medium
+            Host.Set(player, "reticule", new GameObject("Reticule").transform);
+            Host.Set(player, "lineRenderer", p.AddComponent<LineRenderer>());
+            Host.Set(player, "hurtSource", p.AddComponent<AudioSource>());
+            Host.Set(player, "hurtSFX", new[] { new AudioClip() });
+            Host.Set(player, "bloodPrefab", Host.Prefab("Blood"));
+            Host.Set(player, "bloodSpawnPoint", p.transform);
+            Host.Set(player, "deathPrefab", Host.Prefab("Blood"));
+            build();
+        });
+        Host.LoadScene("Mission1");
+    }
+
+    static GameObject Thing(string name, Vector3 at, bool trigger = false, string tag = "Untagged")
+    {
+        var go = new GameObject(name) { tag = tag };
+        go.transform.position = at;
+        go.AddComponent<SphereCollider>().isTrigger = trigger;
+        return go;
+    }
+
+    static T Pickup<T>(Vector3 at) where T : Component => Thing(typeof(T).Name, at, true).AddComponent<T>();
+
+    static GenericEnemy Enemy(Vector3 at)
+    {
+        var go = Thing("Enemy", at, tag: "Enemy");
+        go.AddComponent<Rigidbody>();
+        var enemy = go.AddComponent<GenericEnemy>();
+        Host.Set(enemy, "startingHP", 50);
+        Host.Set(enemy, "isEnemyStationary", true);
+        Host.Set(enemy, "shoots", false);
+        Host.Set(enemy, "bloodPrefab", Host.Prefab("Blood"));
+        go.GetComponent<SphereCollider>().radius = 1.5f;
+        return enemy;
+    }
+
+    static int HP(object o) => Host.Get<int>(o, "_hp");
+    static int Count(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
+
+    /// <summary>A bullet prefab tagged tag, harmless unless hurts.</summary>
+    static Bullet Shot(string tag, bool hurts = false)
+    {
+        Bullet b = null;
+        Host.Prefab(tag, go => { go.tag = tag; go.AddComponent<SphereCollider>().isTrigger = true; b = go.AddComponent<Bullet>(); });
+        Host.Set(b, "layerMask", (LayerMask)(hurts ? ~0 : 0));
+        Host.Set(b, "bulletSurvivesEnemyHit", true);
+        return b;
+    }
+
+    /// <summary>A grenade prefab: FireShrapnel fanning min..max-1 "Shrapnel" bullets.</summary>
+    static GameObject Grenade(int min, int max) => Host.Prefab("Grenade", go =>
+    {
+        var muzzle = new GameObject("Muzzle");
+        muzzle.transform.parent = go.transform;
+        var fire = go.AddComponent<FireShrapnel>();
+        Host.Set(fire, "muzzle", muzzle.transform);
+        Host.Set(fire, "speakSFX", new AudioClip[0]);
+        Host.Set(fire, "bulletPrefab", Shot("Shrapnel"));
+        Host.Set(fire, "explodePrefab", Host.Prefab("Boom", b => b.tag = "Boom"));
+        Host.Set(fire, "minBulletsToShoot", min);
+        Host.Set(fire, "maxBulletsToShoot", max);
+    });
+
+    void Walk(Vector3 to)
+    {
+        player.transform.position = to;
+        Host.Step(2);
+    }
+
+    [Fact]
+    public void J20_PickupsBoostAndArmThePlayer()
+    {
+        PowerUpSpeed speed = null; PowerUpScalePlayer scale = null; PowerUpShuriken star = null; GenericEnemy enemy = null;
+        Mission(() =>
+        {
+            speed = Pickup<PowerUpSpeed>(new Vector3(2, 0, 0));
+            speed.SpeedRateMultiplier = 2; speed.LengthOfPowerupInSeconds = 30;
+            scale = Pickup<PowerUpScalePlayer>(new Vector3(-2, 0, 0));
+            scale.NewPlayerScale = 1.5f; scale.LengthOfPowerupInSeconds = 30;
+            star = Pickup<PowerUpShuriken>(new Vector3(0, 2, 0));
+            star.DamagerPrefab = Host.Prefab("Shurikens", go =>
+            {
+                var center = new GameObject("Center");
+                center.transform.parent = go.transform;
+                var s = go.AddComponent<Shurikens>();
+                Host.Set(s, "centerPoint", center.transform);
+                Host.Set(s, "shurikenPrefab", Shot("Shuriken", hurts: true).transform);
+            });
+            // The first shuriken flies at 72 degrees.
+            enemy = Enemy(new Vector3(0, 2, 0) + Quaternion.Euler(0, 0, 72) * Vector3.up * 2.5f);
+            var spawner = new GameObject("Spawner").AddComponent<PowerUpSpawner>();
+            spawner.transform.position = new Vector3(3, -3, 0);
+            spawner.myPrefabs = new[] { Host.Prefab("Gift", g => g.tag = "Gift").transform };
+            spawner.delayUntilSpawnerBecomesActiveInSeconds = spawner.spawnFrequencyInSeconds = 0.5f;
+            spawner.maximumSpawnCount = 2;
+        });
+        Host.Step(2);
+        Assert.True(speed && scale && star);
+
+        Walk(speed.transform.position);
+        Assert.False(speed);
+        InControl.InputManager.ActiveDevice.LeftStick.Value = new Vector2(1, 0);
+        Host.Step(1);
+        Assert.Equal(16f, player.GetComponent<SimpleMotor>().TargetSpeed, 3);
+        InControl.InputManager.ActiveDevice.LeftStick.Value = new Vector2(0, 0);
+
+        Walk(scale.transform.position);
+        Assert.False(scale);
+        Assert.Equal(new Vector3(1.5f, 1.5f, 1), player.transform.localScale);
+
+        Walk(star.transform.position);
+        Assert.False(star);
+        Host.StepSeconds(0.5f);
+        Assert.Equal(5, Count("Shuriken"));
+        Assert.Equal(player.transform.position, GameObject.Find("Shurikens(Clone)").transform.position);
+        Assert.True(HP(enemy) < 50);
+
+        Host.StepSeconds(1.5f); // four ticks, capped at two
+        Assert.Equal(2, Count("Gift"));
+    }
+}
