@@ -19,6 +19,7 @@ public class PowerUpHazardTests
         Player.secondsSinceRapidSpeedBegan = Player.secondsSincePlayerScaleBegan = 0;
         Player.adjustableSpeedRate = Player.newPlayerScale = 1;
         MeleeAttack.isAttacking = true;
+        StatsLevelComplete.instance = null;
         Host.AddScene("Mission1", 1, () =>
         {
             var cam = new GameObject("Main Camera") { tag = "MainCamera" };
@@ -151,5 +152,86 @@ public class PowerUpHazardTests
 
         Host.StepSeconds(1.5f); // four ticks, capped at two
         Assert.Equal(2, Count("Gift"));
+    }
+
+    [Fact]
+    public void J21_HazardsHurtBlastAndSlowThePlayer()
+    {
+        Mine mine = null; GenericEnemy enemy = null; Sandbag prop = null; ShrapnelExplodeAfterSomeTime fuse = null;
+        GameObject delayed = null, dud = null;
+        Mission(() =>
+        {
+            mine = Thing("Mine", new Vector3(2, 0, 0)).AddComponent<Mine>();
+            Host.Set(mine, "explodeAnimPrefab", Host.Prefab("MineBoom"));
+            Host.Set(mine, "damageInflicted", 3);
+            Thing("Tile", new Vector3(-2, 0, 0)).AddComponent<KillerTile>();
+            enemy = Enemy(new Vector3(-5, 2, 0));
+            Thing("EnemyTile", new Vector3(-5, 2, 0)).AddComponent<KillerTile>();
+            prop = Thing("Crate", new Vector3(0, -2, 0), tag: "Prop").AddComponent<Sandbag>();
+            Host.Set(prop, "bloodPrefab", Host.Prefab("Blood"));
+            var zone = new GameObject("Mud");
+            zone.transform.position = new Vector3(0, 3, 0);
+            zone.AddComponent<BoxCollider>().isTrigger = true;
+            Host.Set(zone.AddComponent<SimpleMotorModifier>(), "_acceleration", 4f);
+
+            fuse = Thing("Fuse", new Vector3(4, -3, 0)).AddComponent<ShrapnelExplodeAfterSomeTime>();
+            fuse.gameObject.AddComponent<SpriteRenderer>();
+            fuse.minDelayUntilSpawnerBecomesActive = fuse.maxDelayUntilSpawnerBecomesActive = 1;
+            fuse.warnBlink = 0.5f;
+            fuse.myPrefabs1 = Grenade(8, 9).transform;
+
+            delayed = Thing("Delayed", new Vector3(-4, -3, 0));
+            var muzzle = new GameObject("Muzzle");
+            muzzle.transform.parent = delayed.transform;
+            var fire = delayed.AddComponent<FireShrapnelDelay>();
+            Host.Set(fire, "muzzle", muzzle.transform);
+            Host.Set(fire, "speakSFX", new AudioClip[0]);
+            Host.Set(fire, "bulletPrefab", Shot("Shard"));
+            Host.Set(fire, "explodePrefab", Host.Prefab("DelayBoom"));
+            Host.Set(fire, "minBulletsToShoot", 4);
+            Host.Set(fire, "maxBulletsToShoot", 5);
+
+            dud = Thing("Dud", new Vector3(4, 3, 0));
+            dud.AddComponent<ExplodeAfterSomeTimeOut>().DestroyInSeconds = 0.5f;
+            Host.Set(dud.GetComponent<ExplodeAfterSomeTimeOut>(), "deathPrefab", Host.Prefab("Smoke"));
+        });
+        Host.Step(2);
+        Assert.Equal(49, HP(enemy));
+        Assert.NotNull(GameObject.Find("Smoke(Clone)"));
+        Assert.Equal(2, Count("Shard")); // one a frame
+        Host.Step(3);
+        Assert.Equal(4, Count("Shard"));
+        Assert.False(delayed);
+
+        Walk(mine.transform.position);
+        Assert.False(mine);
+        Assert.NotNull(GameObject.Find("MineBoom(Clone)"));
+        Assert.Equal(10, player.HP);
+        Walk(new Vector3(-2, 0, 0));
+        Assert.Equal(9, player.HP);
+
+        var motor = player.GetComponent<SimpleMotor>();
+        Walk(new Vector3(0, 3, 0));
+        Assert.True(motor.EnableAcceleration && motor.Acceleration == 4);
+        Walk(Vector3.zero);
+        Assert.False(motor.EnableAcceleration);
+
+        UnityEngine.Object.Instantiate(Host.Prefab("Slash", go =>
+        {
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            go.AddComponent<SphereCollider>();
+            go.AddComponent<MeleeAttack>();
+        }), prop.transform.position, Quaternion.identity);
+        Host.Step(2);
+        Assert.Equal(1, HP(prop));
+
+        Host.StepSeconds(0.6f - Time.time);
+        Assert.Equal(Color.red, fuse.colorStart);
+        Assert.False(dud);
+        Host.StepSeconds(0.5f);
+        Assert.False(fuse);
+        Assert.Equal(8, Count("Shrapnel"));
+        Assert.Null(GameObject.Find("Grenade(Clone)"));
+        Assert.Null(GameObject.Find("Smoke(Clone)"));
     }
 }
