@@ -157,7 +157,7 @@ public class PowerUpHazardTests
     [Fact]
     public void J21_HazardsHurtBlastAndSlowThePlayer()
     {
-        Mine mine = null; GenericEnemy enemy = null; Sandbag prop = null; ShrapnelExplodeAfterSomeTime fuse = null;
+        Mine mine = null, old = null; GenericEnemy enemy = null; Sandbag prop = null; ShrapnelExplodeAfterSomeTime fuse = null;
         GameObject delayed = null, dud = null;
         Mission(() =>
         {
@@ -165,6 +165,9 @@ public class PowerUpHazardTests
             Host.Set(mine, "explodeAnimPrefab", Host.Prefab("MineBoom"));
             Host.Set(mine, "damageInflicted", 3);
             Thing("Tile", new Vector3(-2, 0, 0)).AddComponent<KillerTile>();
+            old = Thing("OldMine", new Vector3(5, 0, 0)).AddComponent<Mine>();
+            Host.Set(old, "disappearAfterSomeTime", true);
+            old.DestroyInSeconds = 0.5f;
             enemy = Enemy(new Vector3(-5, 2, 0));
             Thing("EnemyTile", new Vector3(-5, 2, 0)).AddComponent<KillerTile>();
             prop = Thing("Crate", new Vector3(0, -2, 0), tag: "Prop").AddComponent<Sandbag>();
@@ -227,11 +230,101 @@ public class PowerUpHazardTests
 
         Host.StepSeconds(0.6f - Time.time);
         Assert.Equal(Color.red, fuse.colorStart);
-        Assert.False(dud);
+        Assert.False(dud || old);
         Host.StepSeconds(0.5f);
         Assert.False(fuse);
         Assert.Equal(8, Count("Shrapnel"));
         Assert.Null(GameObject.Find("Grenade(Clone)"));
         Assert.Null(GameObject.Find("Smoke(Clone)"));
+    }
+
+    static Mine PlaceMine(int damage)
+    {
+        var mine = Thing("Mine", new Vector3(2, 0, 0)).AddComponent<Mine>();
+        Host.Set(mine, "explodeAnimPrefab", Host.Prefab("MineBoom"));
+        Host.Set(mine, "damageInflicted", damage);
+        return mine;
+    }
+
+    [Fact]
+    public void MineKillIsALandmineDeath()
+    {
+        Mine mine = null;
+        Mission(() => mine = PlaceMine(20));
+        Walk(mine.transform.position);
+        Host.StepSeconds(0.1f);
+        Assert.Equal(1, LevelControl.playerMineDeaths);
+        Assert.Equal(0, LevelControl.playerTouchedByEnemyDeaths);
+        Assert.Equal("You stepped on a Landmine!", gameOverText.text);
+    }
+
+    [Fact]
+    public void MineStaysArmedUnderAnInvinciblePlayer()
+    {
+        Mine mine = null;
+        Mission(() => mine = PlaceMine(3));
+        Player.invincibilityEnabled = true;
+        Player.lengthOfInvincibilityInSeconds = 0.5f;
+        Walk(mine.transform.position);
+        Assert.True(mine);
+        Assert.Null(GameObject.Find("MineBoom(Clone)"));
+        Assert.Equal(13, player.HP);
+        Host.StepSeconds(0.6f);
+        Walk(Vector3.zero);
+        Walk(mine.transform.position);
+        Assert.False(mine);
+        Assert.Equal(10, player.HP);
+    }
+
+    [Fact]
+    public void RefusedSpeedPickupStaysUntilTheRunningBoostEnds()
+    {
+        PowerUpSpeed speed = null;
+        Mission(() =>
+        {
+            speed = Pickup<PowerUpSpeed>(new Vector3(2, 0, 0));
+            speed.SpeedRateMultiplier = 3; speed.LengthOfPowerupInSeconds = 9;
+        });
+        Player.rapidSpeedEnabled = true; Player.adjustableSpeedRate = 2; Player.lengthOfRapidSpeedInSeconds = 0.5f;
+        Walk(speed.transform.position);
+        Assert.True(speed);
+        Assert.Equal(2f, Player.adjustableSpeedRate);
+        Host.StepSeconds(0.6f);
+        Walk(Vector3.zero);
+        Walk(speed.transform.position);
+        Assert.False(speed);
+        Assert.Equal(3f, Player.adjustableSpeedRate);
+    }
+
+    [Fact]
+    public void SpeedAndScaleBoostsEndOnTime()
+    {
+        Mission(() =>
+        {
+            Pickup<PowerUpSpeed>(new Vector3(2, 0, 0)).LengthOfPowerupInSeconds = 1;
+            Pickup<PowerUpScalePlayer>(new Vector3(2, 0, 0)).LengthOfPowerupInSeconds = 1;
+        });
+        Walk(new Vector3(2, 0, 0));
+        Host.StepSeconds(0.8f);
+        Assert.True(Player.rapidSpeedEnabled && Player.playerScaleEnabled);
+        Assert.Equal(2f, Player.adjustableSpeedRate);
+        Assert.Equal(1.5f, player.transform.localScale.x);
+        Host.StepSeconds(0.3f);
+        Assert.False(Player.rapidSpeedEnabled || Player.playerScaleEnabled);
+        Assert.Equal(1f, Player.adjustableSpeedRate);
+        Assert.Equal(Vector3.one, player.transform.localScale);
+    }
+
+    [Theory]
+    [InlineData(8, 8, 8)]
+    [InlineData(1, 1, 0)] // a count of one fires nothing
+    public void GrenadeFansItsShrapnelCount(int min, int max, int expected)
+    {
+        Mission(() => { });
+        UnityEngine.Object.Instantiate(Grenade(min, max), new Vector3(0, -3, 0), Quaternion.identity);
+        Host.Step(1);
+        Assert.Equal(expected, Count("Shrapnel"));
+        Assert.NotNull(GameObject.Find("Boom(Clone)"));
+        Assert.Null(GameObject.Find("Grenade(Clone)"));
     }
 }
