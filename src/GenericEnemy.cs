@@ -1567,11 +1567,10 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		Vector3 dir = ((Vector3)UnityEngine.Random.insideUnitCircle  + transform.up).normalized; //random segment of the direction towards the player
 		if(isEnemyAggressive == true)
 		{ //run faster at the player
-			// This direction math uses the player's world position, unlike the Start() loop, which
-			// uses the offset from the enemy.
-			dir = ((Vector3)UnityEngine.Random.insideUnitCircle - playerPosition * -1f).normalized;
+			// Uses the offset from the enemy to the player, as the Start() loop does.
+			dir = ((Vector3)UnityEngine.Random.insideUnitCircle - (playerPosition - position) * -1f).normalized;
 		}else if(isEnemyDefensive == true){ //back off - needs to come back to meet the player
-			dir = ((Vector3)UnityEngine.Random.insideUnitCircle - playerPosition * 2f).normalized;
+			dir = ((Vector3)UnityEngine.Random.insideUnitCircle - (playerPosition - position) * 2f).normalized;
 		}else{ //wander aimlessly- default
 			dir = ((Vector3)UnityEngine.Random.insideUnitCircle  + transform.up).normalized; //random segment of the direction towards the player
 		}
