@@ -203,6 +203,7 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) =>
             Cast(origin, direction, maxDistance, layerMask, out _);
 
+        /// <summary>As in Unity, a collider that contains the origin is not hit.</summary>
         static bool Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, out RaycastHit hit)
         {
             hit = default;
@@ -226,7 +227,7 @@ namespace UnityEngine
         {
             Vector3 oc = o - c;
             float b = Vector3.Dot(oc, d), q = oc.sqrMagnitude - r * r;
-            if (q <= 0) return 0;
+            if (q <= 0) return -1;
             float disc = b * b - q;
             if (disc < 0) return -1;
             float t = -b - (float)Math.Sqrt(disc);
@@ -246,7 +247,7 @@ namespace UnityEngine
                 tmax = Math.Min(tmax, Math.Max(t1, t2));
                 if (tmin > tmax) return -1;
             }
-            return tmin;
+            return tmin > 0 ? tmin : -1;
         }
     }
 
