@@ -13,6 +13,7 @@ public class EnemyTests
     static Player player;
     static List<SpriteRenderer> parts;
     static GameObject bloodPrefab, deathPrefab, xpPrefab, enemyBullet;
+    static SpawnPool pool;
 
     /// <summary>Mission 1: camera, "Projectiles" pool, and the player (script off: he stands at
     /// playerAt as Player.Current and takes hits), then what build adds.</summary>
@@ -40,7 +41,7 @@ public class EnemyTests
                 Host.Set(x, "GetXpText", g.AddComponent<TextMesh>());
             });
             enemyBullet = BulletPrefab("EnemyBullet", Bullet.Shooter.Enemy);
-            var pool = new GameObject("Pool").AddComponent<SpawnPool>();
+            pool = new GameObject("Pool").AddComponent<SpawnPool>();
             pool.poolName = "Projectiles";
             pool.prefabList.Add(BulletPrefab("PlayerBullet", Bullet.Shooter.Player).transform);
 
@@ -78,7 +79,7 @@ public class EnemyTests
         var enemy = e.AddComponent<GenericEnemy>();
         e.AddComponent<SimpleMotor>();
         e.AddComponent<Animator>();
-        Parts(e, 3);
+        Parts(e, 6);
         var settings = new (string, object)[]
         {
             ("bloodPrefab", bloodPrefab), ("deathPrefab", deathPrefab), ("xpNumberPrefab", xpPrefab),
@@ -143,6 +144,27 @@ public class EnemyTests
         Host.StepSeconds(8.5f);
         Assert.All(parts, p => Assert.True(p == null));
         Assert.Equal(0, Count("Death(Clone)"));
+    }
+
+    [Fact]
+    public void EnemyWithAPlayerWeaponFiresItFromThePool()
+    {
+        GenericEnemy enemy = null;
+        Mission(() =>
+        {
+            pool.prefabList.Add(BulletPrefab("EnemyGun", Bullet.Shooter.Enemy).transform);
+            enemy = Enemy(new Vector3(0, 5, 0), ("isEnemyStationary", true), ("enemyFiresPlayerWeapon", true),
+                ("gunBulletPrefab", pool.prefabList[1].GetComponent<Bullet>()), ("gunFireRate", 0.5f));
+            Host.Set(enemy, "gunFireSFX", enemy.gameObject.AddComponent<AudioSource>());
+            Host.Set(enemy, "bulletSpawnPoint", enemy.transform);
+            enemy.transform.rotation = Quaternion.Euler(0, 0, 180);
+        });
+        Host.StepSeconds(2f);
+        Assert.Equal(0.5f, Host.Get<float>(enemy, "delayInSecondsBetweenShots"));
+        Assert.Equal(3, LevelControl.enemyBulletsFiredOnThisLevel);
+        Assert.Equal(3, enemy.GetComponent<AudioSource>().plays);
+        Assert.Equal(3, enemy.GetComponent<Animator>().triggers.Count(t => t == AnimatorPropertyKeys.Fire));
+        Assert.True(LevelControl.enemyBulletsHitOnThisLevel >= 2);
     }
 
     [Theory]
