@@ -106,7 +106,7 @@ public class EnemyTests
         shadow.AddComponent<Shadow>();
     }
 
-    static void Shoot(Vector3 from, Vector3 at) => PoolManager.Pools["Projectiles"].Spawn("PlayerBullet", from,
+    static void Shoot(Vector3 at) => PoolManager.Pools["Projectiles"].Spawn("PlayerBullet", player.transform.position,
         player.transform.GetLookAt2DRotation(at));
 
     static int Count(string name) => GameObject.FindGameObjectsWithTag("Untagged").Count(g => g.name == name);
@@ -125,10 +125,10 @@ public class EnemyTests
         Assert.True(LevelControl.enemyBulletsHitOnThisLevel >= 1);
         Assert.True(player.HP < 13);
 
-        Shoot(Vector3.zero, enemy.transform.position);
+        Shoot(enemy.transform.position);
         Assert.True(Host.Step(60, () => Host.Get<int>(enemy, "_hp") == 1));
         Assert.Equal(Color.red, parts[0].color);
-        Shoot(Vector3.zero, enemy.transform.position);
+        Shoot(enemy.transform.position);
         Assert.True(Host.Step(60, () => enemy == null));
 
         Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
@@ -347,14 +347,14 @@ public class EnemyTests
 
         Host.StepSeconds(0.6f);
         Assert.Equal(2, Host.Get<int>(shard, "_hp"));
-        Shoot(Vector3.zero, bag.transform.position);
+        Shoot(bag.transform.position);
         Assert.True(Host.Step(60, () => Count("Blood(Clone)") == 1));
         Assert.True(bag.thisSandbagHasAlreadyBeenAlarmed);
         Assert.Equal(1, Count("Alarm(Clone)"));
         Assert.Equal(Color.red, parts[0].color);
         Host.Step(10);
         Assert.Equal(Color.white, parts[0].color);
-        Shoot(Vector3.zero, bag.transform.position);
+        Shoot(bag.transform.position);
         Assert.True(Host.Step(60, () => bag == null));
         Assert.Equal(3, LevelControl.xpOnThisLevel);
         Assert.Equal("+3 XP", GameObject.Find("XpNumber(Clone)").GetComponent<TextMesh>().text);
