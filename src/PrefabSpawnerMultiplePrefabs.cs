@@ -80,8 +80,8 @@ class PrefabSpawnerMultiplePrefabs : MonoBehaviour
 
 
     /// <summary>
-    /// Counts up only while stopSpawningAfterTime is set. Otherwise it stays 0 and the time limit
-    /// never applies.
+    /// Counts up only while stopSpawningAfterTime is set and spawning has begun. Otherwise it
+    /// stays 0 and the time limit never applies.
     /// </summary>
     private float secondsSinceSpawningBegan = 0;
 
@@ -314,7 +314,7 @@ class PrefabSpawnerMultiplePrefabs : MonoBehaviour
 
     {
 
-        if (stopSpawningAfterTime == true)
+        if (stopSpawningAfterTime == true && spawningHasBegun)
 
         {
 

@@ -215,14 +215,14 @@ public class PrefabSpawnerNew : MonoBehaviour
 
 
     /// <summary>
-    /// Counts up only while stopSpawningAfterTime is set, and polls the alarm until spawning
-    /// begins.
+    /// Counts up only while stopSpawningAfterTime is set and spawning has begun, and polls the
+    /// alarm until spawning begins.
     /// </summary>
     void Update()
 
     {
 
-        if (stopSpawningAfterTime == true)
+        if (stopSpawningAfterTime == true && spawningHasBegun)
 
         {
 

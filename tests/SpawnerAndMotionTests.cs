@@ -111,7 +111,8 @@ public class SpawnerAndMotionTests
             bag = (Sandbag)Make("Sandbag", new Vector3(50, 0, 0), "isIndestructible", true, "soundAlarmWhenHit", true,
                 "soundAlarmPrefab", alarm, "bloodPrefab", alarm);
             var s = Spawner(script, "maximumSpawnCount", 10, "movePrefabsToSpawnPoints", true, "isSpawnedPrefabPooled", true,
-                "startSpawningOnlyIfGameobjectIsAlarmed", true, "gameobjectThatGetsAlarmed", bag.gameObject);
+                "startSpawningOnlyIfGameobjectIsAlarmed", true, "gameobjectThatGetsAlarmed", bag.gameObject,
+                "stopSpawningAfterTime", true, "minLengthOfSpawningInSeconds", 2.5f, "maxLengthOfSpawningInSeconds", 2.5f);
             var marker = Host.Prefab("Marker", g => g.tag = "Marker").transform;
             var move = s.gameObject.AddComponent<MoveMeToSpawnPoints>();
             move.offsetPosition = 1f;
@@ -127,8 +128,8 @@ public class SpawnerAndMotionTests
         Host.StepSeconds(5);
         Assert.Empty(Spawned());
         bag.TakeDamage(bag.transform.position, Vector3.zero, 1, "Player", 1);
-        Host.StepSeconds(3.5f);
-        Assert.Equal(3, Spawned().Length);
+        Host.StepSeconds(8);
+        Assert.Equal(3, Spawned().Length); // its time window counts from the alarm
         Vector3 point = points.Single(p => p == Assert.Single(Spawned("Marker")).transform.position);
         Assert.All(Spawned(), g => Assert.InRange(Vector3.Distance(g.transform.position, point), 0f, 1.5f));
     }
