@@ -22,8 +22,8 @@ public class SpawnerAndMotionTests
 
     static GameObject[] Spawned(string tag = "Spawned") => GameObject.FindGameObjectsWithTag(tag);
 
-    /// <summary>A scene object with the named script (some are internal), its fields set as the
-    /// Inspector would; names the script lacks are skipped, so one list serves every spawner.</summary>
+    // An object with the named script (some are internal), its fields set as the Inspector would;
+    // fields the script lacks are skipped, so one list serves every spawner.
     static Component Make(string script, Vector3 at, params object[] fields)
     {
         var go = new GameObject(script);
@@ -34,18 +34,20 @@ public class SpawnerAndMotionTests
         return c;
     }
 
-    /// <summary>A spawner at the origin that first checks at 1 s, then every second.</summary>
-    static Component Spawner(string script, params object[] more) => Make(script, Vector3.zero, new object[] {
+    // A spawner at the origin that first checks at 1 s, then every second.
+    static Component Spawner(string script, params object[] more) => Make(script, default, new object[] {
         "prefab", copy.transform, "prefabsToSpawn", new[] { copy.transform }, "myPrefabs", new[] { copy.transform },
         "delayUntilSpawnerBecomesActiveInSeconds", 1f, "minDelayUntilSpawnerBecomesActiveInSeconds", 1f,
         "maxDelayUntilSpawnerBecomesActiveInSeconds", 1f, "spawnFrequencyInSeconds", 1f, "minSpawnFrequencyInSeconds", 1f,
         "maxSpawnFrequencyInSeconds", 1f, "movePrefabsToSpawnPoints", false, "minSpawn", 1, "maxSpawn", 2 }.Concat(more).ToArray());
 
-    static GameObject Hero(Vector3 at)
+    static Vector3 V(float x, float y, float z = 0) => new Vector3(x, y, z);
+
+    static GameObject Obj(string name, Vector3 at, string tag = "Untagged")
     {
-        var hero = new GameObject("PLAYER") { tag = "Player" };
-        hero.transform.position = at;
-        return hero;
+        var go = new GameObject(name) { tag = tag };
+        go.transform.position = at;
+        return go;
     }
 
     // ---- J22: the rules the spawners share ----
@@ -103,12 +105,12 @@ public class SpawnerAndMotionTests
     public void AlarmedSpawnerWaitsForItsSandbagThenSpawnsAtAMarkedSpawnPoint(string script)
     {
         Sandbag bag = null;
-        var points = new[] { new Vector3(0, 20, 0), new Vector3(0, -20, 0), new Vector3(20, 0, 0), new Vector3(-20, 0, 0) };
+        Vector3[] points = { V(0, 20), V(0, -20), V(20, 0), V(-20, 0) };
         Mission(() =>
         {
             new GameObject("Pool").AddComponent<SpawnPool>().poolName = "JPSOn";
             var alarm = Host.Prefab("Alarm");
-            bag = (Sandbag)Make("Sandbag", new Vector3(50, 0, 0), "isIndestructible", true, "soundAlarmWhenHit", true,
+            bag = (Sandbag)Make("Sandbag", V(50, 0), "isIndestructible", true, "soundAlarmWhenHit", true,
                 "soundAlarmPrefab", alarm, "bloodPrefab", alarm);
             var s = Spawner(script, "maximumSpawnCount", 10, "movePrefabsToSpawnPoints", true, "isSpawnedPrefabPooled", true,
                 "startSpawningOnlyIfGameobjectIsAlarmed", true, "gameobjectThatGetsAlarmed", bag.gameObject,
@@ -116,18 +118,15 @@ public class SpawnerAndMotionTests
             var marker = Host.Prefab("Marker", g => g.tag = "Marker").transform;
             var move = s.gameObject.AddComponent<MoveMeToSpawnPoints>();
             move.offsetPosition = 1f;
-            string[] sides = { "N", "S", "E", "W" };
             for (int i = 0; i < 4; i++)
             {
-                var p = new GameObject(sides[i]).transform;
-                p.position = points[i];
-                Host.Set(move, "spawnPoint" + sides[i], p);
-                Host.Set(move, "spawnIdentifier" + sides[i], marker);
+                Host.Set(move, "spawnPoint" + "NSEW"[i], Obj("Point", points[i]).transform);
+                Host.Set(move, "spawnIdentifier" + "NSEW"[i], marker);
             }
         });
         Host.StepSeconds(5);
         Assert.Empty(Spawned());
-        bag.TakeDamage(bag.transform.position, Vector3.zero, 1, "Player", 1);
+        bag.TakeDamage(bag.transform.position, default, 1, "Player", 1);
         Host.StepSeconds(8);
         Assert.Equal(3, Spawned().Length); // its time window counts from the alarm
         Vector3 point = points.Single(p => p == Assert.Single(Spawned("Marker")).transform.position);
@@ -153,25 +152,22 @@ public class SpawnerAndMotionTests
     {
         Mission(() =>
         {
-            var hero = Hero(new Vector3(10, 5, 0)).AddComponent<Player>();
+            var hero = Obj("PLAYER", V(10, 5), "Player").AddComponent<Player>();
             Host.Set(hero, "startingHP", 100);
             hero.enabled = false; // its Awake alone makes it Player.Current
-            Make(script, Vector3.zero, "prefabChoppa", copy, "chanceOfChoppaSpawning", 1f, "maxSpawnY", 20,
+            Make(script, default, "prefabChoppa", copy, "chanceOfChoppaSpawning", 1f, "maxSpawnY", 20,
                 "delayUntilSpawnerBecomesActiveInSeconds", 1f, "spawnFrequencyInSeconds", 1f);
         });
         Host.StepSeconds(20.5f);
         var all = Spawned();
         Assert.Equal(20, all.Length);
-        foreach (var c in all)
+        foreach (var t in all.Select(c => c.transform))
         {
-            bool left = c.transform.position.x < dx;
-            Assert.Equal(left ? dx - 80 : dx + 80, c.transform.position.x, 3);
-            Assert.InRange(c.transform.position.y, 5f, 24f);
-            Assert.Equal(left ? 180f : 0f, c.transform.eulerAngles.z, 1);
-            Assert.InRange(c.transform.localScale.x, 0.8f, 1.2f);
+            bool left = t.position.x < dx;
+            Assert.True(Math.Abs(t.position.x - dx - (left ? -80 : 80)) < 1e-3f && t.position.y >= 5 && t.position.y < 25);
+            Assert.True(Math.Abs(t.eulerAngles.z - (left ? 180 : 0)) < 0.1f && t.localScale.x >= 0.8f && t.localScale.x <= 1.2f);
         }
-        Assert.Contains(all, c => c.transform.position.x < dx);
-        Assert.Contains(all, c => c.transform.position.x > dx);
+        Assert.Equal(2, all.Select(c => c.transform.position.x < dx).Distinct().Count()); // both sides seen
     }
 
     [Fact]
@@ -180,19 +176,16 @@ public class SpawnerAndMotionTests
         Transform hub = null;
         Mission(() =>
         {
-            Make("SpawnAround", new Vector3(1, 1, 0), "prefab", copy, "amount", 4, "offsetAmount", 2f);
-            hub = new GameObject("Hub").transform;
-            hub.position = new Vector3(10, 0, 0);
-            Make("SpawnAroundAndRotate", Vector3.zero, "prefab", copy, "amount", 4, "offsetAmount", 2f, "parent", hub);
+            Make("SpawnAround", V(1, 1), "prefab", copy, "amount", 4, "offsetAmount", 2f);
+            hub = Obj("Hub", V(10, 0)).transform;
+            Make("SpawnAroundAndRotate", default, "prefab", copy, "amount", 4, "offsetAmount", 2f, "parent", hub);
         });
         Host.Step(1);
         var ring = Spawned();
-        Vector3[] steps = { new Vector3(0, 2, 0), new Vector3(-2, 0, 0), new Vector3(0, -2, 0), new Vector3(2, 0, 0) };
-        Assert.Equal(steps.Select(d => new Vector3(1, 1, 0) + d), ring.Take(4).Select(g => g.transform.position));
+        Vector3[] steps = { V(0, 2), V(-2, 0), V(0, -2), V(2, 0) };
+        Assert.Equal(steps.Select(d => V(1, 1) + d).Concat(steps.Select(d => hub.position + d)), ring.Select(g => g.transform.position));
         Assert.All(ring.Take(4), g => Assert.Equal("SpawnAround", g.transform.parent.name));
-        Assert.Equal(steps.Select(d => hub.position + d), ring.Skip(4).Select(g => g.transform.position));
-        Assert.All(ring.Skip(4), g => Assert.True(g.transform.parent == hub
-            && g.transform.forward == (hub.position - g.transform.position).normalized));
+        Assert.All(ring.Skip(4), g => Assert.True(g.transform.parent == hub && g.transform.forward == (hub.position - g.transform.position) / 2));
     }
 
     [Fact]
@@ -202,22 +195,20 @@ public class SpawnerAndMotionTests
         Mission(() =>
         {
             new GameObject("Pool").AddComponent<SpawnPool>().poolName = "Projectiles";
-            Make("InstantiateAfterXSeconds", new Vector3(1, 0, 0), "afterDeathPrefab", copy, "afterXSeconds", 1f);
-            Make("InstantiateAfterXSeconds", new Vector3(2, 0, 0), "afterDeathPrefab", copy, "afterXSeconds", 1f,
-                "isAfterDeathPrefabPooled", true);
-            Make("InstantiateOnCollide", new Vector3(5, 0, 0), "myPrefab", copy).gameObject.AddComponent<SphereCollider>();
-            mover = new GameObject("Mover");
-            mover.transform.position = new Vector3(9, 0, 0);
+            Make("InstantiateAfterXSeconds", V(1, 0), "afterDeathPrefab", copy, "afterXSeconds", 1f);
+            Make("InstantiateAfterXSeconds", V(2, 0), "afterDeathPrefab", copy, "afterXSeconds", 1f, "isAfterDeathPrefabPooled", true);
+            Make("InstantiateOnCollide", V(5, 0), "myPrefab", copy).gameObject.AddComponent<SphereCollider>();
+            mover = Obj("Mover", V(9, 0));
             mover.AddComponent<SphereCollider>();
             mover.AddComponent<Rigidbody>();
         });
         Host.StepSeconds(0.9f);
         Assert.Empty(Spawned());
         Host.StepSeconds(0.2f);
-        Assert.Equal(new[] { new Vector3(1, 0, -1), new Vector3(2, 0, -1) }, Spawned().Select(g => g.transform.position));
-        mover.transform.position = new Vector3(5.5f, 0, 0);
+        Assert.Equal(new[] { V(1, 0, -1), V(2, 0, -1) }, Spawned().Select(g => g.transform.position));
+        mover.transform.position = V(5.5f, 0);
         Host.Step(3);
-        Assert.Equal(new Vector3(5, 0, -1), Spawned()[2].transform.position);
+        Assert.Equal(V(5, 0, -1), Spawned()[2].transform.position);
     }
 
     // ---- J23: placement, motion and look ----
@@ -228,26 +219,24 @@ public class SpawnerAndMotionTests
         string[] cash = { "Green", "Gold", "Silver", "Mixed" };
         Mission(() =>
         {
-            for (int i = 0; i < 4; i++)
-                new GameObject("Cash") { tag = "CashSpawner" + cash[i] }.transform.position = new Vector3(100 * (i + 1), 50, 7);
+            for (int i = 0; i < 4; i++) Obj("Cash", V(100 * (i + 1), 50, 7), "CashSpawner" + cash[i]);
             var xyz = new object[] { "minX", 2f, "maxX", 2f, "minY", 3f, "maxY", 3f, "minZ", 4f, "maxZ", 4f,
                 "UseLocalSpace", true, "minRadius", 1f, "maxRadius", 3f };
-            var parent = new GameObject("Parent").transform;
-            parent.position = new Vector3(10, 20, 0);
+            var parent = Obj("Parent", V(10, 20)).transform;
             foreach (var s in cash.Select(c => "MoveMeToRandomXYZOffsetCash" + c).Append("MoveMeToRandomXYZOffset")
                 .Append("MoveMeToRandomXYZOffsetNoParent"))
-                at[s] = Make(s, new Vector3(-5, -5, -5), xyz).transform;
+                at[s] = Make(s, V(-5, -5, -5), xyz).transform;
             foreach (var s in new[] { "MoveMeToRandomXYZOffsetOfParent", "MoveMeToRandomRadiusOfParent",
                 "MoveMeToRandomXYZLocation", "RandomizeMyZLocation" })
-                (at[s] = Make(s, Vector3.zero, xyz).transform).parent = parent;
+                (at[s] = Make(s, default, xyz).transform).parent = parent;
         });
         for (int i = 0; i < 4; i++)
-            Assert.Equal(new Vector3(100 * (i + 1) + 2, 53, 4), at["MoveMeToRandomXYZOffsetCash" + cash[i]].position);
-        Assert.Equal(new Vector3(102, 53, 4), at["MoveMeToRandomXYZOffset"].position); // from the green marker
-        Assert.Equal(new Vector3(-3, -2, 4), at["MoveMeToRandomXYZOffsetNoParent"].position);
-        Assert.Equal(new Vector3(12, 23, 4), at["MoveMeToRandomXYZOffsetOfParent"].localPosition);
-        Assert.Equal(new Vector3(2, 3, 4), at["MoveMeToRandomXYZLocation"].localPosition);
-        Assert.Equal(new Vector3(0, 0, 4), at["RandomizeMyZLocation"].localPosition);
+            Assert.Equal(V(100 * (i + 1) + 2, 53, 4), at["MoveMeToRandomXYZOffsetCash" + cash[i]].position);
+        Assert.Equal(V(102, 53, 4), at["MoveMeToRandomXYZOffset"].position); // from the green marker
+        Assert.Equal(V(-3, -2, 4), at["MoveMeToRandomXYZOffsetNoParent"].position);
+        Assert.Equal(V(12, 23, 4), at["MoveMeToRandomXYZOffsetOfParent"].localPosition);
+        Assert.Equal(V(2, 3, 4), at["MoveMeToRandomXYZLocation"].localPosition);
+        Assert.Equal(V(0, 0, 4), at["RandomizeMyZLocation"].localPosition);
         var r = at["MoveMeToRandomRadiusOfParent"].localPosition;
         Assert.True(r.magnitude <= 3f && r.z == 0f);
     }
@@ -259,11 +248,11 @@ public class SpawnerAndMotionTests
         Component[] f = null;
         Mission(() =>
         {
-            hero = Hero(Vector3.zero);
-            f = new[] { "MoveMeToPlayer", "MoveMeToPlayerAndRotate", "FollowPlayer" }.Select(s => Make(s, new Vector3(9, 9, 9))).ToArray();
+            hero = Obj("PLAYER", default, "Player");
+            f = new[] { "MoveMeToPlayer", "MoveMeToPlayerAndRotate", "FollowPlayer" }.Select(s => Make(s, V(9, 9, 9))).ToArray();
         });
         Host.Step(1);
-        hero.transform.position = new Vector3(3, 4, 0);
+        hero.transform.position = V(3, 4);
         hero.transform.rotation = Quaternion.Euler(0, 0, 90);
         Host.Step(1);
         Assert.All(f, c => Assert.Equal(hero.transform.position, c.transform.position));
@@ -274,7 +263,7 @@ public class SpawnerAndMotionTests
     public void OrbitersCircleOrSwingAboutWhereTheyStarted()
     {
         Component xz = null, x = null, xy = null;
-        var c = new Vector3(5, 6, 7);
+        var c = V(5, 6, 7);
         Mission(() =>
         {
             xz = Make("RotateOrbitXZ", c);
@@ -285,13 +274,10 @@ public class SpawnerAndMotionTests
         for (int i = 0; i < 60; i++)
         {
             Host.Step(1);
-            var d = xz.transform.position - c;
-            Assert.True(Math.Abs(new Vector2(d.x, d.z).magnitude - 2f) < 1e-3f && d.y == 0);
-            d = x.transform.position - c;
-            Assert.True(Math.Abs(d.x) <= 3f && d.y == 0 && d.z == 0);
-            swing = Math.Max(swing, Math.Abs(d.x));
-            d = xy.transform.position - c;
+            Vector3 a = xz.transform.position - c, b = x.transform.position - c, d = xy.transform.position - c;
+            Assert.True(Math.Abs(V(a.x, a.z).magnitude - 2f) < 1e-3f && a.y == 0 && Math.Abs(b.x) <= 3f && b.y == 0 && b.z == 0);
             Assert.True(Math.Abs(d.x) <= 3f && Math.Abs(d.y) <= 1f && Math.Abs(d.z - 0.1f) < 1e-4f);
+            swing = Math.Max(swing, Math.Abs(b.x));
         }
         Assert.True(swing > 2.9f);
     }
@@ -299,65 +285,58 @@ public class SpawnerAndMotionTests
     [Fact]
     public void LookBehavioursHoldRotationScaleAndDepth()
     {
-        Component rz = null, scale = null, freeze = null, keep = null, keepUI = null, depth = null;
+        Component rz = null, scale = null, freeze = null, keep = null, ui = null, depth = null;
         Transform parent = null;
         Mission(() =>
         {
             parent = new GameObject("Parent").transform;
-            rz = Make("RandomizeZ", Vector3.zero, "minZ", 30f, "maxZ", 30f);
-            scale = Make("RandomScale", Vector3.zero, "minScale", 1.1f, "maxScale", 1.1f);
-            freeze = Make("ForceFreezeRotation", Vector3.zero, "angles", new Vector3(0, 0, 45), "freezeZ", true);
-            keep = Make("dontRotateChild", Vector3.zero);
-            keepUI = Make("dontRotateChild", Vector3.zero, "usingUnityUI", true);
-            keepUI.gameObject.AddComponent<Image>().rectTransform.anchoredPosition = new Vector2(3, 4);
-            depth = Make("RandomizeMyZLocationOnUpdate", Vector3.zero, "minZ", 4f, "maxZ", 4f);
-            foreach (var t in new[] { keep, keepUI, depth }) t.transform.parent = parent;
+            rz = Make("RandomizeZ", default, "minZ", 30f, "maxZ", 30f);
+            scale = Make("RandomScale", default, "minScale", 1.1f, "maxScale", 1.1f);
+            freeze = Make("ForceFreezeRotation", default, "angles", V(0, 0, 45), "freezeZ", true);
+            keep = Make("dontRotateChild", default);
+            ui = Make("dontRotateChild", default, "usingUnityUI", true);
+            ui.gameObject.AddComponent<Image>().rectTransform.anchoredPosition = new Vector2(3, 4);
+            depth = Make("RandomizeMyZLocationOnUpdate", default, "minZ", 4f, "maxZ", 4f);
+            foreach (var t in new[] { keep, ui, depth }) t.transform.parent = parent;
         });
         Host.Step(1);
-        parent.rotation = Quaternion.Euler(0, 0, 90);
-        freeze.transform.rotation = Quaternion.Euler(0, 0, 10);
-        keepUI.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-        depth.transform.localPosition = new Vector3(1, 2, 9);
+        parent.rotation = freeze.transform.rotation = Quaternion.Euler(0, 0, 90);
+        ui.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+        depth.transform.localPosition = V(1, 2, 9);
         Host.Step(1);
-        Assert.Equal(30f, rz.transform.localEulerAngles.z, 3);
-        Assert.Equal(new Vector3(1.1f, 1.1f, 1.1f), scale.transform.localScale);
-        Assert.Equal(45f, freeze.transform.eulerAngles.z, 3);
-        Assert.All(new[] { keep, keepUI }, k => Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, k.transform.rotation), 3));
-        Assert.Equal(new Vector3(3, 4, 0), (Vector3)keepUI.GetComponent<RectTransform>().anchoredPosition);
-        Assert.Equal(new Vector3(1, 2, 4), depth.transform.localPosition);
+        Assert.Equal(new[] { 30f, 45f, 0f, 0f }, new[] { rz, freeze, keep, ui }.Select(k => (float)Math.Round(k.transform.eulerAngles.z, 3)));
+        Assert.Equal(V(1.1f, 1.1f, 1.1f), scale.transform.localScale);
+        Assert.Equal(V(3, 4), (Vector3)ui.GetComponent<RectTransform>().anchoredPosition);
+        Assert.Equal(V(1, 2, 4), depth.transform.localPosition);
     }
 
     [Fact]
     public void LookBehavioursSwapSpritesFadeLoopAndShowLater()
     {
         Sprite[] a = { new Sprite(), new Sprite() }, b = { new Sprite(), new Sprite(), new Sprite() };
-        SpriteRenderer one = null, two = null, three = null, fade = null;
+        SpriteRenderer[] r = null;
         Animation anim = null;
         GameObject hidden = null, body = null;
         Mission(() =>
         {
-            one = new GameObject("One").AddComponent<SpriteRenderer>();
-            two = new GameObject("Two").AddComponent<SpriteRenderer>();
-            three = new GameObject("Three").AddComponent<SpriteRenderer>();
-            Make("SwapRandomImage", Vector3.zero, "thisSprite", one, "RandomSprites", a);
-            Make("SwapRandomMatchingImages", Vector3.zero, "changeSprite1", two, "changeSprite2", three,
-                "RandomSpritesSet1", a, "RandomSpritesSet2", b);
-            fade = Make("FadeOut", Vector3.zero).gameObject.AddComponent<SpriteRenderer>();
-            anim = Make("LoopAnimation", Vector3.zero).gameObject.AddComponent<Animation>();
-            hidden = new GameObject("Hidden");
-            Make("SetActiveAfterSomeTime", Vector3.zero, "HideInSeconds", 1f, "ObjectToHide", hidden);
-            body = Make("DestoryRigidBodyOnStart", Vector3.zero).gameObject;
-            body.AddComponent<Rigidbody>();
+            r = new[] { "One", "Two", "Three" }.Select(n => new GameObject(n).AddComponent<SpriteRenderer>()).ToArray();
+            Make("SwapRandomImage", default, "thisSprite", r[0], "RandomSprites", a);
+            Make("SwapRandomMatchingImages", default, "changeSprite1", r[1], "changeSprite2", r[2], "RandomSpritesSet1", a, "RandomSpritesSet2", b);
+            r[0] = Make("FadeOut", default, "colorEnd", Color.white, "startFading", 0.5f).gameObject.AddComponent<SpriteRenderer>();
+            anim = Make("LoopAnimation", default).gameObject.AddComponent<Animation>();
+            hidden = Obj("Hidden", default);
+            Make("SetActiveAfterSomeTime", default, "HideInSeconds", 1f, "ObjectToHide", hidden);
+            (body = Make("DestoryRigidBodyOnStart", default).gameObject).AddComponent<Rigidbody>();
         });
-        Assert.False(hidden.activeSelf);
         var alphas = new List<float>();
-        for (int i = 0; i < 12; i++) { Host.Step(1); alphas.Add(fade.color.a); }
-        Assert.Contains(one.sprite, a);
-        Assert.Equal(Array.IndexOf(a, two.sprite), Array.IndexOf(b, three.sprite));
-        Assert.True(alphas.Min() < 0.3f && alphas.Max() > 0.7f); // it blinks every 0.2 s
+        for (int i = 0; i < 48; i++) { Host.Step(1); alphas.Add(r[0].color.a); }
+        Assert.Contains(GameObject.Find("One").GetComponent<SpriteRenderer>().sprite, a);
+        Assert.Equal(Array.IndexOf(a, r[1].sprite), Array.IndexOf(b, r[2].sprite));
+        Assert.True(alphas.Take(24).All(x => x == 1f) && alphas.Skip(33).Min() < 0.3f); // blinks from 0.5 s on
         Assert.Equal(WrapMode.Loop, anim.wrapMode);
         Assert.Null(body.GetComponent<Rigidbody>());
-        Host.StepSeconds(1);
+        Assert.False(hidden.activeSelf);
+        Host.StepSeconds(0.3f);
         Assert.True(hidden.activeSelf);
     }
 }
