@@ -26,9 +26,7 @@ public class SpawnerAndMotionTests
     // fields the script lacks are skipped, so one list serves every spawner.
     static Component Make(string script, Vector3 at, params object[] fields)
     {
-        var go = new GameObject(script);
-        go.transform.position = at;
-        var c = go.AddComponent(typeof(Bullet).Assembly.GetType(script));
+        var c = Obj(script, at).AddComponent(typeof(Bullet).Assembly.GetType(script));
         for (int i = 0; i < fields.Length; i += 2)
             try { Host.Set(c, (string)fields[i], fields[i + 1]); } catch (MissingFieldException) { }
         return c;
