@@ -221,7 +221,7 @@ public class PowerUpHazardTests
 
         UnityEngine.Object.Instantiate(Host.Prefab("Slash", go =>
         {
-            go.AddComponent<Rigidbody>().isKinematic = true;
+            go.AddComponent<Rigidbody>();
             go.AddComponent<SphereCollider>();
             go.AddComponent<MeleeAttack>();
         }), prop.transform.position, Quaternion.identity);
