@@ -2,26 +2,11 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Menus;
 
 /// <summary>J1 campaigns, J2 missions and difficulty, J10 navigation and menu chrome.</summary>
 public class MenuTests
 {
-    static void Menu(Action build, params (string key, int value)[] prefs)
-    {
-        Host.Reset();
-        foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
-        Host.AddScene("F2P-Main-Menu", 0, build);
-        Host.AddScene("Mission-001", 1, () => new GameObject("LevelControl"));
-        Host.LoadScene("F2P-Main-Menu");
-    }
-
-    static T Make<T>(string name, params (string field, object value)[] fields) where T : MonoBehaviour
-    {
-        var c = new GameObject(name).AddComponent<T>();
-        foreach (var (field, value) in fields) Host.Set(c, field, value);
-        return Inspector.Fill(c);
-    }
-
     static void Data()
     {
         var data = new GameObject("CampaignData").AddComponent<CampaignData>();
@@ -41,8 +26,6 @@ public class MenuTests
         b.gameObject.AddComponent<Animator>().enabled = false;
         return b;
     }
-
-    static bool Shown(Component c, string field) => Host.Get<GameObject>(c, field).activeSelf;
 
     [Fact]
     public void CampaignsShowProgressAndUnlockOnce()

@@ -4,42 +4,11 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Menus;
 
 /// <summary>J3 soldiers, J4 skill points, J5 rank promotion.</summary>
 public class SoldierTests
 {
-    static Sprite[] Sprites(string prefix, int n) => Enumerable.Range(0, n).Select(i => new Sprite { name = prefix + i }).ToArray();
-
-    static void Menu(Action build, params (string key, int value)[] prefs)
-    {
-        Host.Reset();
-        foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
-        Host.AddScene("F2P-Main-Menu", 0, () =>
-        {
-            var data = new GameObject("PlayerData").AddComponent<PlayerData>();
-            data.playerList = new[]
-            {
-                new PlayerList { playerNames = "Rookie", UnlockOnLevel = 100, StartValueSkill1 = 2 },
-                new PlayerList { playerNames = "Gunner", UnlockOnLevel = 1, CostInCoins = 100, UnlockOnRankNumber = 1 },
-                new PlayerList { playerNames = "Sniper", CostInMedals = 50, UnlockOnRankNumber = 2 },
-            };
-            data.playerRankNames = new[] { "Private", "Corporal", "Sergeant", "Major" };
-            data.playerRankSprites = Sprites("rank", 4);
-            data.XPLevels = new[] { 0, 100, 300, 700 };
-            build();
-        });
-        Host.LoadScene("F2P-Main-Menu");
-    }
-
-    static T Make<T>(string name, params (string field, object value)[] fields) where T : MonoBehaviour
-    {
-        var c = new GameObject(name).AddComponent<T>();
-        foreach (var (field, value) in fields) Host.Set(c, field, value);
-        return Inspector.Fill(c);
-    }
-
-    static bool Shown(Component c, string field) => Host.Get<GameObject>(c, field).activeSelf;
-
     [Fact]
     public void SoldiersAreRecruitedWhenAffordableAndSelected()
     {

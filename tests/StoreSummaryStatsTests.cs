@@ -5,41 +5,16 @@ using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Menus;
 
 /// <summary>J6 sidekick recruitment, J7 store, J8 mission summary, J9 lifetime stats, J11 test switches.</summary>
 public class StoreSummaryStatsTests
 {
-    static Sprite[] Sprites(string prefix, int n) => Enumerable.Range(0, n).Select(i => new Sprite { name = prefix + i }).ToArray();
-
-    static void Menu(Action build, params (string key, int value)[] prefs)
+    static void Menu(Action build, params (string key, int value)[] prefs) => Menus.Menu(() =>
     {
-        Host.Reset();
-        foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
-        Host.AddScene("F2P-Main-Menu", 0, () =>
-        {
-            var data = new GameObject("PlayerData").AddComponent<PlayerData>();
-            data.playerList = new[] { new PlayerList { playerNames = "Rookie" }, new PlayerList { playerNames = "Gunner" } };
-            data.playerRankNames = new[] { "Private", "Corporal", "Sergeant", "Major" };
-            data.playerRankSprites = Sprites("rank", 4);
-            data.XPLevels = new[] { 0, 100, 300, 700 };
-            new GameObject("MissionData").AddComponent<MissionData>().missionNames = new[] { "Beach", "Bridge" };
-            build();
-        });
-        Host.AddScene("Mission-001", 1, () => { });
-        Host.AddScene("Mission-002", 2, () => { });
-        Host.AddScene("Steam-Player", 5, () => { });
-        Host.LoadScene("F2P-Main-Menu");
-    }
-
-    static T Make<T>(string name, params (string field, object value)[] fields) where T : MonoBehaviour
-    {
-        var c = new GameObject(name).AddComponent<T>();
-        foreach (var (field, value) in fields) Host.Set(c, field, value);
-        return Inspector.Fill(c);
-    }
-
-    static bool Shown(Component c, string field) => Host.Get<GameObject>(c, field).activeSelf;
-    static string Text(Component c, string field) => Host.Get<Text>(c, field).text;
+        new GameObject("MissionData").AddComponent<MissionData>().missionNames = new[] { "Beach", "Bridge" };
+        build();
+    }, prefs);
 
     static DisplayStats TopBar() => Make<DisplayStats>("TopUI", ("PlayerDataGameObject", GameObject.Find("PlayerData")));
 
