@@ -34,12 +34,6 @@ namespace UnityEngine
             return (T)(Object)copy;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            Transform t = original is Component c ? c.transform : ((GameObject)(Object)original).transform;
-            return Instantiate(original, t.position, t.rotation);
-        }
-
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t)
         {
@@ -115,7 +109,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
