@@ -832,9 +832,9 @@ public class Player : MonoBehaviour, Damageable {
     private void UpdateInput() {
         InControl.InputDevice inputDevice = InControl.InputManager.ActiveDevice;
 
-        // Mouse movement selects MouseInput and the stick AnalogueInput, each once past 0.2; the
-        // mode stays until the other one moves. MouseInput is the starting default.
-        if (Input.GetAxis("Mouse X") > 0.2f || Input.GetAxis("Mouse Y") > 0.2f) {
+        // Mouse movement selects MouseInput and the stick AnalogueInput, each once past 0.2 in any
+        // direction; the mode stays until the other one moves. MouseInput is the starting default.
+        if (Mathf.Abs(Input.GetAxis("Mouse X")) > 0.2f || Mathf.Abs(Input.GetAxis("Mouse Y")) > 0.2f) {
             _reticuleMode = ReticuleMode.MouseInput;
         } else if (inputDevice.RightStick.Value.magnitude > 0.2f) {
             _reticuleMode = ReticuleMode.AnalogueInput;

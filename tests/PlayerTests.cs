@@ -190,18 +190,19 @@ public class PlayerTests
         InputManager.ActiveDevice.RightStick.Value = new Vector2();
         Assert.Equal(4f, p.ReticuleTransform.position.x, 3);
 
-        // Top centre of the screen is 5 units above the camera at the origin.
-        Host.SetMouse(new Vector3(640f, 720f, 0f));
-        Host.SetAxis("Mouse Y", 1f);
+        // Bottom centre of the screen is 5 units below the camera at the origin; a move down
+        // selects the mouse as well as one up.
+        Host.SetMouse(new Vector3(640f, 0f, 0f));
+        Host.SetAxis("Mouse Y", -1f);
         Host.Step(1);
         Host.SetAxis("Mouse Y", 0f);
-        Assert.Equal(new Vector3(0f, 5f, -1f), p.ReticuleTransform.position);
+        Assert.Equal(new Vector3(0f, -5f, -1f), p.ReticuleTransform.position);
 
         // The mode stays on the mouse once it rests.
-        Host.SetMouse(new Vector3(640f, 0f, 0f));
+        Host.SetMouse(new Vector3(640f, 720f, 0f));
         Host.Step(1);
-        Assert.Equal(new Vector3(0f, -5f, -1f), p.ReticuleTransform.position);
-        Assert.Equal(-1f, p.transform.up.y, 3);
+        Assert.Equal(new Vector3(0f, 5f, -1f), p.ReticuleTransform.position);
+        Assert.Equal(1f, p.transform.up.y, 3);
     }
 
     [Theory]

@@ -183,8 +183,9 @@ namespace UnityEngine
             if (m < 0) m += 2 * length;
             return length - Math.Abs(m - length);
         }
-        public static bool Approximately(float a, float b) =>
-            Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.1754944e-38f * 8);
+        public static float Abs(float f) => Math.Abs(f);
+        /// <summary>True when the two differ by less than a small tolerance.</summary>
+        public static bool Approximately(float a, float b) => Math.Abs(a - b) < 1e-5f;
     }
 
     public static class Random
