@@ -23,21 +23,31 @@ public class SpawnerAndMotionTests
     static GameObject[] Spawned(string tag = "Spawned") => GameObject.FindGameObjectsWithTag(tag);
 
     // An object with the named script (some are internal), its fields set as the Inspector would;
-    // fields the script lacks are skipped, so one list serves every spawner.
+    // a field the script lacks fails the test.
     static Component Make(string script, Vector3 at, params object[] fields)
     {
         var c = Obj(script, at).AddComponent(typeof(Bullet).Assembly.GetType(script));
         for (int i = 0; i < fields.Length; i += 2)
-            try { Host.Set(c, (string)fields[i], fields[i + 1]); } catch (MissingFieldException) { }
+            Host.Set(c, (string)fields[i], fields[i + 1]);
         return c;
     }
 
-    // A spawner at the origin that first checks at 1 s, then every second.
-    static Component Spawner(string script, params object[] more) => Make(script, default, new object[] {
-        "prefab", copy.transform, "prefabsToSpawn", new[] { copy.transform }, "myPrefabs", new[] { copy.transform },
-        "delayUntilSpawnerBecomesActiveInSeconds", 1f, "minDelayUntilSpawnerBecomesActiveInSeconds", 1f,
-        "maxDelayUntilSpawnerBecomesActiveInSeconds", 1f, "spawnFrequencyInSeconds", 1f, "minSpawnFrequencyInSeconds", 1f,
-        "maxSpawnFrequencyInSeconds", 1f, "movePrefabsToSpawnPoints", false, "minSpawn", 1, "maxSpawn", 2 }.Concat(more).ToArray());
+    // A spawner at the origin that first checks at 1 s, then every second, each with the fields it has.
+    static Component Spawner(string script, params object[] more)
+    {
+        object[] ranged = { "minDelayUntilSpawnerBecomesActiveInSeconds", 1f, "maxDelayUntilSpawnerBecomesActiveInSeconds", 1f,
+            "minSpawnFrequencyInSeconds", 1f, "maxSpawnFrequencyInSeconds", 1f, "movePrefabsToSpawnPoints", false };
+        object[] own = script switch
+        {
+            "PrefabSpawner" => new object[] { "prefab", copy.transform },
+            "PrefabSpawnerNew" => ranged.Concat(new object[] { "prefab", copy.transform }).ToArray(),
+            "PrefabSpawnerMultiplePrefabs" => ranged.Concat(new object[] { "prefabsToSpawn", new[] { copy.transform } }).ToArray(),
+            "SpawnMinMax" => new object[] { "myPrefabs", new[] { copy.transform } },
+            _ => new object[] { "myPrefabs", new[] { copy.transform }, "minSpawn", 1, "maxSpawn", 2 },
+        };
+        return Make(script, default, new object[] { "delayUntilSpawnerBecomesActiveInSeconds", 1f, "spawnFrequencyInSeconds", 1f }
+            .Concat(own).Concat(more).ToArray());
+    }
 
     static Vector3 V(float x, float y, float z = 0) => new Vector3(x, y, z);
 
@@ -50,15 +60,14 @@ public class SpawnerAndMotionTests
 
     // ---- J22: the rules the spawners share ----
     [Theory]
-    [InlineData("PrefabSpawner", true)]
-    [InlineData("PrefabSpawnerNew", true)]
-    [InlineData("PrefabSpawnerMultiplePrefabs", false)]
-    [InlineData("SpawnMinMax", false)] // its cap is drawn from 3 to 4, max excluded
-    public void SpawnerKeepsToItsAliveCapAndClearsCopiesWhereItSaysSo(string script, bool clears)
+    [InlineData("PrefabSpawner", true, "maximumSpawnCount", 3)]
+    [InlineData("PrefabSpawnerNew", true, "maximumSpawnCount", 3, "ifDestroyedThenDestroyPrefabs", true)]
+    [InlineData("PrefabSpawnerMultiplePrefabs", false, "maximumSpawnCount", 3)]
+    [InlineData("SpawnMinMax", false, "minSpawnCount", 3, "maxSpawnCount", 4)] // its cap is drawn from 3 to 4, max excluded
+    public void SpawnerKeepsToItsAliveCapAndClearsCopiesWhereItSaysSo(string script, bool clears, params object[] cap)
     {
         Component s = null;
-        Mission(() => s = Spawner(script, "maximumSpawnCount", 3, "minSpawnCount", 3, "maxSpawnCount", 4,
-            "ifDestroyedThenDestroyPrefabs", clears));
+        Mission(() => s = Spawner(script, cap));
         Host.StepSeconds(0.9f);
         Assert.Empty(Spawned());
         Host.StepSeconds(6);
@@ -99,8 +108,8 @@ public class SpawnerAndMotionTests
     // ---- J22: each spawner's own job ----
     [Theory]
     [InlineData("PrefabSpawnerNew")]
-    [InlineData("PrefabSpawnerMultiplePrefabs")] // from the "JPSOn" pool
-    public void AlarmedSpawnerWaitsForItsSandbagThenSpawnsAtAMarkedSpawnPoint(string script)
+    [InlineData("PrefabSpawnerMultiplePrefabs", "isSpawnedPrefabPooled", true)] // from the "JPSOn" pool
+    public void AlarmedSpawnerWaitsForItsSandbagThenSpawnsAtAMarkedSpawnPoint(string script, params object[] pooled)
     {
         Sandbag bag = null;
         Vector3[] points = { V(0, 20), V(0, -20), V(20, 0), V(-20, 0) };
@@ -110,9 +119,9 @@ public class SpawnerAndMotionTests
             var alarm = Host.Prefab("Alarm");
             bag = (Sandbag)Make("Sandbag", V(50, 0), "isIndestructible", true, "soundAlarmWhenHit", true,
                 "soundAlarmPrefab", alarm, "bloodPrefab", alarm);
-            var s = Spawner(script, "maximumSpawnCount", 10, "movePrefabsToSpawnPoints", true, "isSpawnedPrefabPooled", true,
+            var s = Spawner(script, pooled.Concat(new object[] { "maximumSpawnCount", 10, "movePrefabsToSpawnPoints", true,
                 "startSpawningOnlyIfGameobjectIsAlarmed", true, "gameobjectThatGetsAlarmed", bag.gameObject,
-                "stopSpawningAfterTime", true, "minLengthOfSpawningInSeconds", 2.5f, "maxLengthOfSpawningInSeconds", 2.5f);
+                "stopSpawningAfterTime", true, "minLengthOfSpawningInSeconds", 2.5f, "maxLengthOfSpawningInSeconds", 2.5f }).ToArray());
             var marker = Host.Prefab("Marker", g => g.tag = "Marker").transform;
             var move = s.gameObject.AddComponent<MoveMeToSpawnPoints>();
             move.offsetPosition = 1f;
@@ -218,15 +227,16 @@ public class SpawnerAndMotionTests
         Mission(() =>
         {
             for (int i = 0; i < 4; i++) Obj("Cash", V(100 * (i + 1), 50, 7), "CashSpawner" + cash[i]);
-            var xyz = new object[] { "minX", 2f, "maxX", 2f, "minY", 3f, "maxY", 3f, "minZ", 4f, "maxZ", 4f,
-                "UseLocalSpace", true, "minRadius", 1f, "maxRadius", 3f };
+            var xyz = new object[] { "minX", 2f, "maxX", 2f, "minY", 3f, "maxY", 3f, "minZ", 4f, "maxZ", 4f };
             var parent = Obj("Parent", V(10, 20)).transform;
             foreach (var s in cash.Select(c => "MoveMeToRandomXYZOffsetCash" + c).Append("MoveMeToRandomXYZOffset")
                 .Append("MoveMeToRandomXYZOffsetNoParent"))
                 at[s] = Make(s, V(-5, -5, -5), xyz).transform;
-            foreach (var s in new[] { "MoveMeToRandomXYZOffsetOfParent", "MoveMeToRandomRadiusOfParent",
-                "MoveMeToRandomXYZLocation", "RandomizeMyZLocation" })
-                (at[s] = Make(s, default, xyz).transform).parent = parent;
+            foreach (var (s, fields) in new Dictionary<string, object[]> { ["MoveMeToRandomXYZOffsetOfParent"] = xyz,
+                ["MoveMeToRandomRadiusOfParent"] = new object[] { "minRadius", 1f, "maxRadius", 3f },
+                ["MoveMeToRandomXYZLocation"] = xyz.Append("UseLocalSpace").Append(true).ToArray(),
+                ["RandomizeMyZLocation"] = new object[] { "minZ", 4f, "maxZ", 4f } })
+                (at[s] = Make(s, default, fields).transform).parent = parent;
         });
         for (int i = 0; i < 4; i++)
             Assert.Equal(V(100 * (i + 1) + 2, 53, 4), at["MoveMeToRandomXYZOffsetCash" + cash[i]].position);
