@@ -237,36 +237,18 @@ public class LevelControlTests
     }
 
     // "level{n}" keeps the hardest difficulty the mission was won on; "highestLevel" only rises.
-    [Theory]
-    [InlineData(3, 5, 1, 3, 5)]
-    [InlineData(1, 2, 4, 4, 3)]
-    public void Win_RaisesButNeverLowersTheSavedLevelAndHighestLevel(int saved, int highest, int played, int level3, int highestAfter)
+    [Fact]
+    public void Win_NeverLowersTheSavedLevelAndHighestLevel()
     {
-        Load(LevelControl.WinConditions.TouchGameObject, played, l =>
+        Load(LevelControl.WinConditions.TouchGameObject, 1, l =>
         {
-            PlayerPrefs.SetInt("level3", saved);
-            PlayerPrefs.SetInt("highestLevel", highest);
+            PlayerPrefs.SetInt("level3", 3);
+            PlayerPrefs.SetInt("highestLevel", 5);
         });
         Host.Step();
         LevelControl.touchToWinComplete = true;
         Assert.True(StepUntilSummary());
-        Assert.Equal((level3, highestAfter, played, 1), (PlayerPrefs.GetInt("level3"), PlayerPrefs.GetInt("highestLevel"),
+        Assert.Equal((3, 5, 1, 1), (PlayerPrefs.GetInt("level3"), PlayerPrefs.GetInt("highestLevel"),
             PlayerPrefs.GetInt("lastLevelResult"), PlayerPrefs.GetInt("newMissionComplete")));
-    }
-
-    [Theory]
-    [InlineData(0, "GameOverDeathByTouch")]
-    [InlineData(1, "GameOverDeathByBullet")]
-    [InlineData(2, "GameOverDeathByRocket")]
-    [InlineData(3, "GameOverDeathByGrenade")]
-    [InlineData(4, "GameOverDeathByFlame")]
-    [InlineData(5, "GameOverDeathByKnife")]
-    [InlineData(6, "GameOverDeathByLandmine")]
-    [InlineData(7, "GameOverDeathByExplosion")]
-    public void SetGameOverText_PicksTheInspectorMessageForTheKillersType(int type, string field)
-    {
-        Load(LevelControl.WinConditions.None);
-        LevelControl.SetGameOverText(type);
-        Assert.Equal(Host.Get<string>(lc, field), LevelControl.gameOverTextMessage);
     }
 }

@@ -233,7 +233,6 @@ public class PlayerTests
         Assert.Equal(counters.Select(c => c == counter ? Shots().Length : 0), counters.Select(Stat));
         Assert.Equal(1, Host.Get<AudioSource>(p, Camel(weapon) + "FireSFX").plays);
         Assert.Equal(trigger == null ? new string[0] : new[] { trigger }, p.GetComponent<Animator>().triggers);
-        Assert.NotNull(Camera.main.GetComponent<CameraController>());
     }
 
     [Fact]

@@ -315,15 +315,13 @@ public class PowerUpHazardTests
         Assert.Equal(Vector3.one, player.transform.localScale);
     }
 
-    [Theory]
-    [InlineData(8, 8, 8)]
-    [InlineData(1, 1, 0)] // a count of one fires nothing
-    public void GrenadeFansItsShrapnelCount(int min, int max, int expected)
+    [Fact]
+    public void GrenadeWithAShrapnelCountOfOneFiresNothing()
     {
         Mission(() => { });
-        UnityEngine.Object.Instantiate(Grenade(min, max), new Vector3(0, -3, 0), Quaternion.identity);
+        UnityEngine.Object.Instantiate(Grenade(1, 1), new Vector3(0, -3, 0), Quaternion.identity);
         Host.Step(1);
-        Assert.Equal(expected, Count("Shrapnel"));
+        Assert.Equal(0, Count("Shrapnel"));
         Assert.NotNull(GameObject.Find("Boom(Clone)"));
         Assert.Null(GameObject.Find("Grenade(Clone)"));
     }

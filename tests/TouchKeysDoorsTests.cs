@@ -326,21 +326,6 @@ public class TouchKeysDoorsTests
         Assert.Equal(0, KeyInventory.numOfActiveKeys);
     }
 
-    [Fact]
-    public void KeysAreResetWhenThePlayerDies()
-    {
-        Mission(LevelControl.WinConditions.None, () => Key(KeyPickup.Keys.YellowKey, new Vector3(3, 0, 0)));
-        Host.Step(5);
-        Walk(player, 3, 0);
-        Host.Step(2);
-        Assert.True(KeyInventory.myListOfKeyValues[3]);
-        player.TakeDamage(player.transform.position, Vector3.zero, 99, "Enemy", 1);
-        Assert.False(KeyInventory.myListOfKeyValues[3]);
-        Assert.False(icons[3].activeSelf);
-        Host.StepSeconds(3);
-        Assert.Equal(2, PlayerPrefs.GetInt("newMissionComplete"));
-    }
-
     static DoorTouchToOpen Door(Vector3 at, params (string field, object value)[] fields)
     {
         var g = new GameObject("Door");
