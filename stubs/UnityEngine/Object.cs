@@ -12,7 +12,6 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        internal bool destroyPending;
         string objectName;
 
         public virtual string name { get => objectName; set => objectName = value; }
@@ -136,12 +135,9 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public bool CompareTag(string t) => gameObject.tag == t;
     }
 
     public class Behaviour : Component
@@ -215,11 +211,10 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = FromTo(Vector3.up, value) * rotation; }
+        public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
@@ -234,15 +229,6 @@ namespace UnityEngine
             r = r.normalized;
             Vector3 u = Vector3.Cross(f, r);
             rotation = FromAxes(r, u, f);
-        }
-
-        static Quaternion FromTo(Vector3 a, Vector3 b)
-        {
-            a = a.normalized; b = b.normalized;
-            float d = Vector3.Dot(a, b);
-            if (d > 0.99999f) return Quaternion.identity;
-            Vector3 axis = d < -0.99999f ? (Math.Abs(a.x) < 0.9f ? Vector3.Cross(a, Vector3.right) : Vector3.Cross(a, Vector3.up)) : Vector3.Cross(a, b);
-            return Quaternion.AngleAxis((float)(Math.Acos(Math.Clamp(d, -1f, 1f)) * 180 / Math.PI), axis);
         }
 
         static Quaternion FromAxes(Vector3 r, Vector3 u, Vector3 f)

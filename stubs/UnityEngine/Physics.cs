@@ -70,7 +70,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Collider collider { get; internal set; }
-        public Transform transform => gameObject.transform;
         public Vector3 relativeVelocity { get; internal set; }
     }
 
