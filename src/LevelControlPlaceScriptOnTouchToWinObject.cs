@@ -213,7 +213,7 @@ public class LevelControlPlaceScriptOnTouchToWinObject : MonoBehaviour {
 		}
 //RESCUE THE HOSTAGES MISSIONS		
 		else
-		if ((collisionInfo.gameObject.CompareTag("Sidekick")) && (!LevelControl.touchToWinComplete) )
+		if ((collisionInfo.gameObject.CompareTag("Sidekick")) && (rescueSidekicksOnThisLevel) && (!LevelControl.touchToWinComplete) )
 		{
 
 			// The capsule radius and every sphere radius are shrunk to almost nothing before the
@@ -233,13 +233,13 @@ public class LevelControlPlaceScriptOnTouchToWinObject : MonoBehaviour {
 			numSidekicksRescued = numSidekicksRescued + 1;
 			print("Rescued so far = " + numSidekicksRescued);
 
-			// Counts down toward zero. The win fires only on exactly zero, so with a configured
-			// minimum of 0 the first rescue takes it to -1 and never wins.
+			// Counts down toward zero. The win fires at zero or below, so with a configured
+			// minimum of 0 the first rescue wins.
 			minimumSidekicksToRescue = minimumSidekicksToRescue - 1;
 			print("Number left to rescue = " + minimumSidekicksToRescue);
 
 
-			if(rescueSidekicksOnThisLevel && minimumSidekicksToRescue == 0 )
+			if(rescueSidekicksOnThisLevel && minimumSidekicksToRescue <= 0 )
 			{			
 				print("All Hostages Rescued");
 				SetLevelAsWon();
@@ -248,7 +248,7 @@ public class LevelControlPlaceScriptOnTouchToWinObject : MonoBehaviour {
 
 			Destroy(collisionInfo.gameObject.GetComponent<MiniMapMarker>());
 		}
-		else 
+		else if (!LevelControl.touchToWinComplete)
 		{
 			ShowMessage();
 		}

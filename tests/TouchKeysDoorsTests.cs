@@ -167,6 +167,7 @@ public class TouchKeysDoorsTests
         Host.Step(2);
         Assert.Equal(wins, LevelControl.touchToWinComplete);
         Assert.Equal(wins, LevelControl.isLevelComplete);
+        Assert.True(GameObject.Find(toucher)); // no rescue level: the exit takes nobody away
     }
 
     [Theory]
