@@ -165,9 +165,9 @@ public class PowerUpSpawner : MonoBehaviour
 
 		Debug.Log("flipcoin = " + flipCoin);
 
-        // Looks for any collider within a 0.5 radius before spawning, and skips this tick if one
+        // Looks for any collider on the power-up's layer within a 0.5 radius before spawning, and skips this tick if one
         // is found.
-        var obstacle = Physics2D.OverlapCircle(transform.position, 0.5f,1 << (myPrefabs[flipCoin].gameObject.layer) -1 );
+        var obstacle = Physics2D.OverlapCircle(transform.position, 0.5f,1 << (myPrefabs[flipCoin].gameObject.layer));
 
         if (obstacle == null)
 

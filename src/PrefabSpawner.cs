@@ -150,7 +150,7 @@ public class PrefabSpawner : MonoBehaviour
 
         // Check free space
 
-        var obstacle = Physics2D.OverlapCircle(transform.position, 0.5f, 1 << (prefab.gameObject.layer - 1));
+        var obstacle = Physics2D.OverlapCircle(transform.position, 0.5f, 1 << prefab.gameObject.layer);
 
         if (obstacle == null)
 

@@ -208,6 +208,8 @@ class PrefabSpawnerMultiplePrefabs : MonoBehaviour
 
         {
 
+            if (spawner.spawningHasBegun == false) continue; // one waiting for its alarm keeps waiting
+
             spawner.CancelInvoke("CheckSpawnPrefabs");
 
             spawner.InvokeRepeating("CheckSpawnPrefabs", spawner.delayUntilSpawnerBecomesActiveInSeconds,

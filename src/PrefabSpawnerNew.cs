@@ -117,6 +117,8 @@ public class PrefabSpawnerNew : MonoBehaviour
 
         {
 
+            if (spawner.spawningHasBegun == false) continue; // one waiting for its alarm keeps waiting
+
             spawner.CancelInvoke("CheckSpawnPrefabs");
 
             spawner.InvokeRepeating("CheckSpawnPrefabs", spawner.delayUntilSpawnerBecomesActiveInSeconds,
@@ -319,7 +321,7 @@ public class PrefabSpawnerNew : MonoBehaviour
 
         // Check free space
 
-        var obstacle = Physics2D.OverlapCircle(transform.position, 0.5f, 1 << (prefab.gameObject.layer - 1));
+        var obstacle = Physics2D.OverlapCircle(transform.position, 0.5f, 1 << prefab.gameObject.layer);
 
         if (obstacle == null)
 

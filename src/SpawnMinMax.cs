@@ -41,8 +41,8 @@ public class SpawnMinMax : MonoBehaviour
 		}
 
 		flipCoin = UnityEngine.Random.Range(0, myPrefabs.Length);
-		// No spawn while any collider on the masked layer lies within 0.5 units.
-		if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << (myPrefabs[flipCoin].gameObject.layer - 1)) == null)
+		// No spawn while any collider on the prefab's layer lies within 0.5 units.
+		if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << myPrefabs[flipCoin].gameObject.layer) == null)
 		{
             Transform spawnedInstance = Instantiate(myPrefabs[flipCoin], transform.position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 0)));
             _activeInstances.Add(spawnedInstance);

@@ -131,7 +131,9 @@ public class SpawnerAndMotionTests
                 Host.Set(move, "spawnIdentifier" + "NSEW"[i], marker);
             }
         });
-        Host.StepSeconds(5);
+        Host.StepSeconds(2);
+        PrefabSpawnerNew.ResetSpawners(); // a waiting spawner keeps waiting
+        Host.StepSeconds(3);
         Assert.Empty(Spawned());
         bag.TakeDamage(bag.transform.position, default, 1, "Player", 1);
         Host.StepSeconds(8);
@@ -233,7 +235,7 @@ public class SpawnerAndMotionTests
                 .Append("MoveMeToRandomXYZOffsetNoParent"))
                 at[s] = Make(s, V(-5, -5, -5), xyz).transform;
             foreach (var (s, fields) in new Dictionary<string, object[]> { ["MoveMeToRandomXYZOffsetOfParent"] = xyz,
-                ["MoveMeToRandomRadiusOfParent"] = new object[] { "minRadius", 1f, "maxRadius", 3f },
+                ["MoveMeToRandomRadiusOfParent"] = new object[] { "minRadius", 3f, "maxRadius", 3f },
                 ["MoveMeToRandomXYZLocation"] = xyz.Append("UseLocalSpace").Append(true).ToArray(),
                 ["RandomizeMyZLocation"] = new object[] { "minZ", 4f, "maxZ", 4f } })
                 (at[s] = Make(s, default, fields).transform).parent = parent;
@@ -246,7 +248,7 @@ public class SpawnerAndMotionTests
         Assert.Equal(V(2, 3, 4), at["MoveMeToRandomXYZLocation"].localPosition);
         Assert.Equal(V(0, 0, 4), at["RandomizeMyZLocation"].localPosition);
         var r = at["MoveMeToRandomRadiusOfParent"].localPosition;
-        Assert.True(r.magnitude <= 3f && r.z == 0f);
+        Assert.True(Mathf.Abs(r.magnitude - 3f) < 1e-4f && r.z == 0f);
     }
 
     [Fact]
