@@ -6,11 +6,11 @@ public class MoveMeToRandomRadiusOfParent : MonoBehaviour {
     public float maxRadius = 10;
 
     void Awake() {
-        // Random.insideUnitCircle already has length up to 1, so the final distance ranges from 0
-        // up to radius, not from minRadius.
+        // The direction is normalized, so the distance from the parent is radius, between minRadius
+        // and maxRadius.
         float radius = Random.Range(minRadius, maxRadius);
         // The circle lies in the local XY plane; local Z becomes 0.
-        transform.localPosition = Random.insideUnitCircle * radius;
+        transform.localPosition = Random.insideUnitCircle.normalized * radius;
     }
 
     // Update is called once per frame
