@@ -828,9 +828,13 @@ public class Sidekick : MonoBehaviour, Damageable
 		lineRenderer.SetPosition(1, lineRenderer.transform.position + transform.up * lineLength);
 
 		// The sidekick always faces the player's reticule, so shots aim where the player aims.
-		transform.rotation = TransformExt.GetLookAt2DRotation(transform, Player.Current.ReticuleTransform.position);
+		// With no player it neither turns nor fires, and the rest of Update still runs.
+		if (Player.Current != null)
+		{
+			transform.rotation = TransformExt.GetLookAt2DRotation(transform, Player.Current.ReticuleTransform.position);
+		}
 
-		if (isPrisoner == false || sidekickHasBeenFreedByPlayerTouch == true)
+		if (Player.Current != null && (isPrisoner == false || sidekickHasBeenFreedByPlayerTouch == true))
 		{
 			if (
 				inputDevice.Action1.IsPressed ||

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using InControl;
 using PathologicalGames;
 using Rotorz.FreeScripts;
@@ -131,6 +132,24 @@ public class SidekickTests
         Host.Step(2);
         Assert.Equal(hp, Joined().HP);
         Assert.Equal(hp, Joined().maxHP);
+    }
+
+    // Before any player has woken (a fresh start), the sidekick waits, then takes the player's bonus.
+    [Fact]
+    public void SidekickWaitsForThePlayer()
+    {
+        GameObject player = null;
+        Mission(() =>
+        {
+            PlayerPrefs.SetInt("sidekick0Purchased", 1);
+            PlayerPrefs.SetInt("player0Skill5", 2);
+            (player = GameObject.Find("PLAYER")).SetActive(false);
+        });
+        typeof(Player).GetField("s_Current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null); // no Player has woken
+        Host.Step(3);
+        player.SetActive(true);
+        Host.Step(2);
+        Assert.Equal(12, Joined().HP);
     }
 
     // A prisoner at (3,0), with a speech bubble and a medic drop; the player walks into it.
