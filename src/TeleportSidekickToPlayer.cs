@@ -26,9 +26,9 @@ public class TeleportSidekickToPlayer : MonoBehaviour
         float playerToSidekickDistance = Vector3.Distance(Player.Current.transform.position, transform.position);
 
         if (playerToSidekickDistance > maxDistanceFromPlayer && gameObject.GetComponent<Sidekick>().sidekickIsFree) {
-            // Sums both positions and divides, so with the divider 1.9 the result lands slightly
-            // past the midpoint; e.g. player at 0 and sidekick at 19 gives 10.
-            transform.position = (Player.Current.transform.position + transform.position) / teleportDivider;
+            // Divides the sidekick's offset from the player, so with the divider 1.9 it lands just on
+            // the sidekick's side of the midpoint; e.g. player at 0 and sidekick at 19 gives 10.
+            transform.position = Player.Current.transform.position + (transform.position - Player.Current.transform.position) / teleportDivider;
         }
     }
 }

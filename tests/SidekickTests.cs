@@ -152,6 +152,22 @@ public class SidekickTests
         Assert.Equal(12, Joined().HP);
     }
 
+    // Far from the origin and 19 from the player, past maxDistanceFromPlayer 10 (its own path back
+    // kept out of the way): it lands 19 / 1.9 from him.
+    [Fact]
+    public void StrayingSidekickIsPulledTowardThePlayer()
+    {
+        Mission(() => PlayerPrefs.SetInt("sidekick0Purchased", 1));
+        Host.Step();
+        Sidekick sidekick = Joined();
+        sidekick.maximumRangeFromPlayer = 100;
+        sidekick.gameObject.AddComponent<TeleportSidekickToPlayer>();
+        Player.Current.transform.position = new Vector3(100, 0, 0);
+        sidekick.transform.position = new Vector3(119, 0, 0);
+        Host.Step();
+        Assert.True(Vector3.Distance(new Vector3(110, 0, 0), sidekick.transform.position) < 1e-3f);
+    }
+
     // A prisoner at (3,0), with a speech bubble and a medic drop; the player walks into it.
     static (Sidekick, GameObject) Prisoner(bool limited = true, int max = 3)
     {
