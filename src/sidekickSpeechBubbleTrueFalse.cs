@@ -23,8 +23,11 @@ public class sidekickSpeechBubbleTrueFalse : MonoBehaviour
     private bool stopLaunchingSpeechBubbles;
 
     void Start() {
-        // Awake already hides the bubble; this repeats it after other Awake calls have run.
-        speechBubblePrefab.gameObject.SetActive(false);
+        // Awake already hides the bubble; this repeats it after other Awake calls have run, but
+        // not for a prisoner, whose cycle has just shown it.
+        if (stopLaunchingSpeechBubbles) {
+            speechBubblePrefab.gameObject.SetActive(false);
+        }
     }
 
     void Awake() {
