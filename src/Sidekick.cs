@@ -268,9 +268,9 @@ public class Sidekick : MonoBehaviour, Damageable
 		if (Player.invincibilityEnabled == false && LevelControl.isLevelComplete == false && GameObject.FindWithTag("MainCamera").GetComponent<CameraMovement>().IsMoving == false)
 		{
 
-			// Armor is a flat reduction per hit. For example, 5 damage with armorBonus 2 removes 2
-			// HP from... rather, removes 3 HP.
-			damageReceived = damageReceived - armorBonus;
+			// Armor is a flat reduction per hit, never below 0. For example, 5 damage with
+			// armorBonus 2 removes 3 HP, and 1 damage removes none.
+			damageReceived = Mathf.Max(0, damageReceived - armorBonus);
 
 			if (isBloodPrefabPooled)
 			{
