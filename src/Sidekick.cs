@@ -1308,6 +1308,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				sidekickHasBeenFreedByPlayerTouch = true;
 				sidekickIsFree = true;
 				SetSidekickSkillPointBonuses();
+				SetUpStartingHP();
 				// This moves the sidekick from the prisoner layer 18 to the free layer 11.
 				this.gameObject.layer = 11;
 
@@ -1341,6 +1342,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				sidekickHasBeenFreedByPlayerTouch = true;
 				sidekickIsFree = true;
 				SetSidekickSkillPointBonuses();
+				SetUpStartingHP();
 				this.gameObject.layer = 11;
 
 
@@ -1373,6 +1375,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				sidekickHasBeenFreedByPlayerTouch = true;
 				sidekickIsFree = true;
 				SetSidekickSkillPointBonuses();
+				SetUpStartingHP();
 				this.gameObject.layer = 11;
 
 
