@@ -268,9 +268,9 @@ public class Sidekick : MonoBehaviour, Damageable
 		if (Player.invincibilityEnabled == false && LevelControl.isLevelComplete == false && GameObject.FindWithTag("MainCamera").GetComponent<CameraMovement>().IsMoving == false)
 		{
 
-			// Armor is a flat reduction per hit. For example, 5 damage with armorBonus 2 removes 2
-			// HP from... rather, removes 3 HP.
-			damageReceived = damageReceived - armorBonus;
+			// Armor is a flat reduction per hit, never below 0. For example, 5 damage with
+			// armorBonus 2 removes 3 HP, and 1 damage removes none.
+			damageReceived = Mathf.Max(0, damageReceived - armorBonus);
 
 			if (isBloodPrefabPooled)
 			{
@@ -828,9 +828,13 @@ public class Sidekick : MonoBehaviour, Damageable
 		lineRenderer.SetPosition(1, lineRenderer.transform.position + transform.up * lineLength);
 
 		// The sidekick always faces the player's reticule, so shots aim where the player aims.
-		transform.rotation = TransformExt.GetLookAt2DRotation(transform, Player.Current.ReticuleTransform.position);
+		// With no player it neither turns nor fires, and the rest of Update still runs.
+		if (Player.Current != null)
+		{
+			transform.rotation = TransformExt.GetLookAt2DRotation(transform, Player.Current.ReticuleTransform.position);
+		}
 
-		if (isPrisoner == false || sidekickHasBeenFreedByPlayerTouch == true)
+		if (Player.Current != null && (isPrisoner == false || sidekickHasBeenFreedByPlayerTouch == true))
 		{
 			if (
 				inputDevice.Action1.IsPressed ||
@@ -1304,6 +1308,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				sidekickHasBeenFreedByPlayerTouch = true;
 				sidekickIsFree = true;
 				SetSidekickSkillPointBonuses();
+				SetUpStartingHP();
 				// This moves the sidekick from the prisoner layer 18 to the free layer 11.
 				this.gameObject.layer = 11;
 
@@ -1337,6 +1342,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				sidekickHasBeenFreedByPlayerTouch = true;
 				sidekickIsFree = true;
 				SetSidekickSkillPointBonuses();
+				SetUpStartingHP();
 				this.gameObject.layer = 11;
 
 
@@ -1369,6 +1375,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				sidekickHasBeenFreedByPlayerTouch = true;
 				sidekickIsFree = true;
 				SetSidekickSkillPointBonuses();
+				SetUpStartingHP();
 				this.gameObject.layer = 11;
 
 

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using InControl;
 using PathologicalGames;
 using Rotorz.FreeScripts;
@@ -131,6 +132,40 @@ public class SidekickTests
         Host.Step(2);
         Assert.Equal(hp, Joined().HP);
         Assert.Equal(hp, Joined().maxHP);
+    }
+
+    // Before any player has woken (a fresh start), the sidekick waits, then takes the player's bonus.
+    [Fact]
+    public void SidekickWaitsForThePlayer()
+    {
+        GameObject player = null;
+        Mission(() =>
+        {
+            PlayerPrefs.SetInt("sidekick0Purchased", 1);
+            PlayerPrefs.SetInt("player0Skill5", 2);
+            (player = GameObject.Find("PLAYER")).SetActive(false);
+        });
+        typeof(Player).GetField("s_Current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null); // no Player has woken
+        Host.Step(3);
+        player.SetActive(true);
+        Host.Step(2);
+        Assert.Equal(12, Joined().HP);
+    }
+
+    // Far from the origin and 19 from the player, past maxDistanceFromPlayer 10 (its own path back
+    // kept out of the way): it lands 19 / 1.9 from him.
+    [Fact]
+    public void StrayingSidekickIsPulledTowardThePlayer()
+    {
+        Mission(() => PlayerPrefs.SetInt("sidekick0Purchased", 1));
+        Host.Step();
+        Sidekick sidekick = Joined();
+        sidekick.maximumRangeFromPlayer = 100;
+        sidekick.gameObject.AddComponent<TeleportSidekickToPlayer>();
+        Player.Current.transform.position = new Vector3(100, 0, 0);
+        sidekick.transform.position = new Vector3(119, 0, 0);
+        Host.Step();
+        Assert.True(Vector3.Distance(new Vector3(110, 0, 0), sidekick.transform.position) < 1e-3f);
     }
 
     // A prisoner at (3,0), with a speech bubble and a medic drop; the player walks into it.
