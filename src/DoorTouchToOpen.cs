@@ -187,9 +187,11 @@ public class DoorTouchToOpen : MonoBehaviour {
             default:
             break;
         }
-        // Only the player-projectile flags are checked here. A door with just enemy flags set
-        // keeps canDoorBeOpenedByProjectile false and ignores all projectiles.
+        // Any player or enemy projectile flag lets projectiles reach CheckIfDoorCanBeOpened.
         if (openWithBullet || openWithRocket == true || openWithGrenade == true || openWithFlame == true || openWithKnife == true) {
+            canDoorBeOpenedByProjectile = true;
+        }
+        if (openWithEnemyBullet || openWithEnemyRocket == true || openWithEnemyGrenade == true || openWithEnemyFlame == true || openWithEnemyKnife == true) {
             canDoorBeOpenedByProjectile = true;
         }
     }

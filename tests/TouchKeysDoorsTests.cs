@@ -389,6 +389,7 @@ public class TouchKeysDoorsTests
     [InlineData(Bullet.Shooter.Player, Bullet.BulletType.Bullet, "openWithBullet", true, false)]
     [InlineData(Bullet.Shooter.Enemy, Bullet.BulletType.Bullet, "openWithBullet", false, false)]
     [InlineData(Bullet.Shooter.Enemy, Bullet.BulletType.Flame, "openWithFlame,openWithEnemyFlame", false, true)]
+    [InlineData(Bullet.Shooter.Enemy, Bullet.BulletType.Rocket, "openWithEnemyRocket", false, true)]
     public void DoorOpensForTheProjectilesItIsSetFor(Bullet.Shooter shooter, Bullet.BulletType type, string flags, bool keyed, bool opens)
     {
         DoorTouchToOpen door = null;
