@@ -425,6 +425,11 @@ public class GenericEnemy : MonoBehaviour, Damageable
 	/// </summary>
 	public void TakeDamage(Vector3 position,Vector3 velocity,int damageReceived,string whoDidTheDamage = "Nobody",int whatTypeOfBullet = 0)
 	{
+		// Already dead: Die() has run and the Destroy is pending, so a later hit in the same frame
+		// awards nothing again.
+		if(HP <= 0)
+			return;
+
 		if(isBloodPrefabPooled == true)
 		{
 			Transform instantiatedProjectile = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position-Vector3.forward, transform.rotation);

@@ -188,6 +188,21 @@ public class EnemyTests
         Assert.Equal("+" + xp + " XP", GameObject.Find("XpNumber(Clone)").GetComponent<TextMesh>().text);
     }
 
+    [Fact]
+    public void TwoHitsInOneFrameKillTheEnemyOnce()
+    {
+        GenericEnemy enemy = null;
+        Mission(() => enemy = Enemy(new Vector3(0, 5, 0), ("startingHP", 1)));
+        Host.Step(1);
+        enemy.TakeDamage(enemy.transform.position, Vector3.zero, 1, "Player", 1);
+        enemy.TakeDamage(enemy.transform.position, Vector3.zero, 1, "Player", 1);
+        Host.Step(1);
+        Assert.Equal(1, LevelControl.killsOnThisLevel);
+        Assert.Equal(1, LevelControl.playerBulletsThatKilledOnThisLevel);
+        Assert.Equal(2, LevelControl.xpOnThisLevel);
+        Assert.Equal(1, Count("Death(Clone)"));
+    }
+
     static readonly string[] DeathBy = { null, "enemyBulletDeaths", "enemyRocketDeaths", "enemyGrenadeDeaths",
         "enemyFlameDeaths", "enemyKnifeStabDeaths", "enemyMineDeaths", "enemyExplosionDeaths" };
     static readonly string[] KilledWith = { null, "Bullets", "Rockets", "Grenades", "Flames", "KnifeStabs" };
