@@ -113,6 +113,12 @@ public class Sandbag : MonoBehaviour, Damageable
 	
 	public void TakeDamage(Vector3 position, Vector3 velocity, int damageReceived, string whoDidTheDamage = "Nobody", int whatTypeOfBullet = 0)
 	{
+		// Already dead: Die has run and the Destroy is pending, so a later hit in the same frame
+		// drops and awards nothing again.
+		if (HP <= 0) {
+			return;
+		}
+		
 		// Pooled clones are left for the pool to despawn, and unpooled ones are destroyed after 1
 		// second. The offset is one unit along -z, the same as the other spawns here.
 		if (isBloodPrefabPooled) {	

@@ -370,6 +370,7 @@ public class EnemyTests
         Host.Step(10);
         Assert.Equal(Color.white, parts[0].color);
         Shoot(bag.transform.position);
+        Shoot(bag.transform.position); // both shots land in the same frame
         Assert.True(Host.Step(60, () => bag == null));
         Assert.Equal(3, LevelControl.xpOnThisLevel);
         Assert.Equal("+3 XP", GameObject.Find("XpNumber(Clone)").GetComponent<TextMesh>().text);
