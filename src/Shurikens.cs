@@ -46,8 +46,9 @@ public class Shurikens : MonoBehaviour {
 	void OnCollisionEnter(Collision collisionInfo)
 	{
 		print("Detected collision between " + gameObject.name + " and " + collisionInfo.collider.name);
-		// Every object this collides with must carry GenericEnemy.
-		collisionInfo.gameObject.GetComponent<GenericEnemy>().TakeDamage(transform.position, collisionInfo.relativeVelocity, damageInflicted, "Nobody", 0);
+		// Only an object carrying GenericEnemy takes damage; walls, floors and the player are passed.
+		if(collisionInfo.gameObject.GetComponent<GenericEnemy>())
+			collisionInfo.gameObject.GetComponent<GenericEnemy>().TakeDamage(transform.position, collisionInfo.relativeVelocity, damageInflicted, "Nobody", 0);
 	}
 	
 	IEnumerator SpawnMultiples()

@@ -238,6 +238,21 @@ public class PowerUpHazardTests
         Assert.Null(GameObject.Find("Smoke(Clone)"));
     }
 
+    [Fact]
+    public void ShurikensHurtTheEnemyTheyTouchAndPassThePlayer()
+    {
+        GenericEnemy enemy = null;
+        Mission(() =>
+        {
+            enemy = Enemy(new Vector3(0, -1.8f, 0));
+            var s = Thing("Shurikens", Vector3.zero).AddComponent<Shurikens>();
+            Host.Set(s, "centerPoint", s.transform);
+            Host.Set(s, "shurikenPrefab", Shot("Shuriken").transform);
+        });
+        Host.Step(2);
+        Assert.Equal(49, HP(enemy));
+    }
+
     static Mine PlaceMine(int damage)
     {
         var mine = Thing("Mine", new Vector3(2, 0, 0)).AddComponent<Mine>();
