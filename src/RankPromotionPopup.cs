@@ -77,14 +77,14 @@ public class RankPromotionPopup : MonoBehaviour
         // Unlocking players
         if (PlayerData.Instance != null)
         {
-            // Every item at or below the current rank matches, not just the newly unlocked ones,
-            // so the slot ends up showing the last matching index. With ranks 0, 2, 5 and
-            // currentRank 3, items 0 and 1 match and item 1 is shown.
+            // Every item at or below the current rank that is not unlocked yet matches, so the slot
+            // shows only a new unlock, the last matching index. With ranks 0, 2, 5, currentRank 3
+            // and nothing unlocked before, items 0 and 1 match and item 1 is shown.
             for (int i = 0; i < PlayerData.Instance.playerList.Length; i++)
             {
                 // The slot stays hidden when nothing matches, because HideAllUnlockItems ran
                 // first.
-                if (currentRank >= PlayerData.Instance.playerList[i].UnlockOnRankNumber)
+                if (currentRank >= PlayerData.Instance.playerList[i].UnlockOnRankNumber && PlayerPrefs.GetInt("player" + i + "Unlocked") == 0)
                 {
                     PlayerItemGameObject.SetActive(true);
                     PlayerUnlockedSpriteUI.GetComponent<Image>().sprite = PlayerData.Instance.playerList[i].playerPortraitSprites;
@@ -93,7 +93,7 @@ public class RankPromotionPopup : MonoBehaviour
                     // Update players unlock status in save data
                     PlayerPrefs.SetInt("player" + i + "Unlocked", 1);
                     // Saving inside the loop writes to disk once per matching item. Setting the
-                    // same flag again on a later promotion does nothing new.
+                    // same flag again is skipped, so a later promotion shows only new unlocks.
                     PlayerPrefs.Save();
 
                     Debug.Log("Unlock Player " + i);
@@ -106,7 +106,7 @@ public class RankPromotionPopup : MonoBehaviour
         {
             for (int i = 0; i < WeaponData.Instance.weaponList.Length; i++)
             {
-                if (currentRank >= WeaponData.Instance.weaponList[i].UnlockOnRankNumber)
+                if (currentRank >= WeaponData.Instance.weaponList[i].UnlockOnRankNumber && PlayerPrefs.GetInt("weapon" + i + "Unlocked") == 0)
                 {
                     WeaponItemGameObject.SetActive(true);
                     WeaponUnlockedSpriteUI.GetComponent<Image>().sprite = WeaponData.Instance.weaponList[i].weaponPortraitSprite;
@@ -126,7 +126,7 @@ public class RankPromotionPopup : MonoBehaviour
         {
             for (int i = 0; i < BoostData.Instance.boostList.Length; i++)
             {
-                if (currentRank >= BoostData.Instance.boostList[i].UnlockOnRankNumber)
+                if (currentRank >= BoostData.Instance.boostList[i].UnlockOnRankNumber && PlayerPrefs.GetInt("boost" + i + "Unlocked") == 0)
                 {
                     BoostItemGameObject.SetActive(true);
                     BoostUnlockedSpriteUI.GetComponent<Image>().sprite = BoostData.Instance.boostList[i].boostPortraitSprite;
@@ -145,8 +145,8 @@ public class RankPromotionPopup : MonoBehaviour
             for (int i = 0; i < SidekickData.Instance.sidekickList.Length; i++)
             {
                 // Same rule as the other lists: a sidekick unlocks once the rank reaches its
-                // UnlockOnRankNumber, and the flag key is "sidekick" + list index.
-                if (currentRank >= SidekickData.Instance.sidekickList[i].UnlockOnRankNumber)
+                // UnlockOnRankNumber and its flag is not set yet; the flag key is "sidekick" + list index.
+                if (currentRank >= SidekickData.Instance.sidekickList[i].UnlockOnRankNumber && PlayerPrefs.GetInt("sidekick" + i + "Unlocked") == 0)
                 {
                     SidekickItemGameObject.SetActive(true);
                     SidekickUnlockedSpriteUI.GetComponent<Image>().sprite = SidekickData.Instance.sidekickList[i].sidekickPortraitSprite;

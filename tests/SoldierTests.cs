@@ -167,6 +167,12 @@ public class SoldierTests
         Assert.Equal(1, PlayerPrefs.GetInt("sidekick0Unlocked"));
         Assert.Equal("Speed", Host.Get<Text>(promotion, "BoostUnlockedTextUI").text);
 
+        // Rank 3 unlocks only the rocket: what earlier ranks unlocked is not shown as new.
+        PlayerPrefs.SetInt("currentRank", 3);
+        promotion.OpenRankPromotionPanel();
+        Assert.Equal("Rocket", Text(promotion, "WeaponUnlockedTextUI"));
+        Assert.False(Shown(promotion, "PlayerItemGameObject") || Shown(promotion, "BoostItemGameObject") || Shown(promotion, "SidekickItemGameObject"));
+
         // The soldier's own XP passes two thresholds too: two ranks, two points each.
         Assert.Equal(2, PlayerPrefs.GetInt("player0Rank"));
         Assert.Equal(5, PlayerPrefs.GetInt("player0SkillPointsEarned"));
