@@ -66,10 +66,10 @@ public class SidekickSkillsBar : MonoBehaviour
         {
 
             //turn on stars for sizes within the number of stars. So if you want all 5 stars, you have all 5 in the list and it's all good
-            if (SkillLevelValue > i)
+            if (ListOfSkills.Length > i)
             {
-                // A level above ListOfSkills.Length throws here. For example, a level of 6 with 5
-                // stars fails on index 5.
+                // A level above ListOfSkills.Length lights every star. For example, a level of 6
+                // with 5 stars lights all 5.
                 ListOfSkills[i].gameObject.SetActive(true);
             }
         }

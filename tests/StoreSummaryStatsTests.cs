@@ -28,7 +28,7 @@ public class StoreSummaryStatsTests
             new GameObject("SidekickData").AddComponent<SidekickData>().sidekickList = new[]
             {
                 new SidekickList { sidekickName = "Scout" },
-                new SidekickList { sidekickName = "Medic", CostInMedals = 30, StartValueSkill1 = 3, HasSpecialSkill = true, SpecialSkillText = "Heals" },
+                new SidekickList { sidekickName = "Medic", CostInMedals = 30, StartValueSkill1 = 3, StartValueSkill2 = 10, HasSpecialSkill = true, SpecialSkillText = "Heals" },
                 new SidekickList { sidekickName = "Heavy", CostInCoins = 500 },
             };
             var popupObject = new GameObject("SidekickPopup");
@@ -42,7 +42,7 @@ public class StoreSummaryStatsTests
             for (int i = 1; i <= 4; i++)
             {
                 var bar = Make<SidekickSkillsBar>("SkillSlot" + i, ("skillNumber", i));
-                bar.ListOfSkills = Enumerable.Range(0, 10).Select(k => new GameObject("star")).ToArray();
+                bar.ListOfSkills = Enumerable.Range(0, 5).Select(k => new GameObject("star")).ToArray();
                 Host.Set(popup, "SkillSlot" + i, bar.gameObject);
             }
             Inspector.Fill(popup);
@@ -52,6 +52,8 @@ public class StoreSummaryStatsTests
         Assert.True(Shown(popup, "ButtonPurchase"));
         Assert.Equal("Heals", Text(popup, "SidekickSpecialSkillText"));
         Assert.Equal(3, Host.Get<GameObject>(popup, "SkillSlot1").GetComponent<SidekickSkillsBar>().ListOfSkills.Count(s => s.activeSelf));
+        // Level 10 on a bar of five stars lights all five.
+        Assert.Equal(5, Host.Get<GameObject>(popup, "SkillSlot2").GetComponent<SidekickSkillsBar>().ListOfSkills.Count(s => s.activeSelf));
         popup.ButtonPurchaseSidekick();
         Assert.Equal(10, PlayerPrefs.GetInt("totalMedals"));
         Assert.Equal(1, PlayerPrefs.GetInt("sidekick1Purchased"));
