@@ -211,7 +211,7 @@ public class StatsScreen : MonoBehaviour
             sidekickEnemyKillPercentageString = "( " + sidekickEnemyKillPercentage + "% )"; 
 
             // The player is credited with all enemy kills not made by the sidekick
-            if (totalEnemiesKilled > statsPlayerKillTotal + statsSidekickKillTotal)       
+            if (totalEnemiesKilled >= statsPlayerKillTotal + statsSidekickKillTotal)       
                 {
                     SidekickEnemyKillTextUI.text = statsSidekickKillTotal.ToString("n0"); 
                     SidekickEnemyKillPercentageTextUI.text = sidekickEnemyKillPercentageString.ToString();

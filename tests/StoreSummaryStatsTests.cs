@@ -219,8 +219,10 @@ public class StoreSummaryStatsTests
         Assert.Equal("F2P-Main-Menu", SceneManager.GetActiveScene().name);
     }
 
-    [Fact]
-    public void LifetimeStatsShowWhatTheMissionsSaved()
+    [Theory]
+    [InlineData(12, "9", "( 75% )")]
+    [InlineData(10, "7", "( 70% )")] // the kills by type add up to the total
+    public void LifetimeStatsShowWhatTheMissionsSaved(int killed, string playerKills, string playerPercentage)
     {
         StatsScreen stats = null;
         DisplayStats top = null;
@@ -228,13 +230,13 @@ public class StoreSummaryStatsTests
         {
             stats = Inspector.Fill(new GameObject("Stats").AddComponent<StatsScreen>());
             top = TopBar();
-        }, ("totalEnemiesKilled", 12), ("totalPlayerBulletsKills", 6), ("totalPlayerKnifeKills", 1), ("totalSidekickBulletsKills", 3),
+        }, ("totalEnemiesKilled", killed), ("totalPlayerBulletsKills", 6), ("totalPlayerKnifeKills", 1), ("totalSidekickBulletsKills", 3),
            ("totalPlayerDeathsByMines", 2), ("totalPlayerDeathsByBullets", 1), ("totalCommandosRescued", 4), ("totalSidekickDeathsByBullets", 1),
            ("totalCoins", 250), ("totalMedals", 7), ("currentRank", 1), ("totalXP", 150));
         Host.Step();
-        Assert.Equal("12", stats.EnemiesKilledTextUI.text);
-        Assert.Equal("9", stats.PlayerEnemyKillTextUI.text);
-        Assert.Equal("( 75% )", stats.PlayerEnemyKillPercentageTextUI.text);
+        Assert.Equal(killed.ToString(), stats.EnemiesKilledTextUI.text);
+        Assert.Equal(playerKills, stats.PlayerEnemyKillTextUI.text);
+        Assert.Equal(playerPercentage, stats.PlayerEnemyKillPercentageTextUI.text);
         Assert.Equal("3", stats.PlayerDeathsTextUI.text);
         Assert.Equal(stats.killedMostOftenByMineTextUI, stats.PlayerDeathMostCommonTypeTextUI.text);
         Assert.Equal("75%", stats.SidekickSurvivalPercentageUI.text);
