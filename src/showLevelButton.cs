@@ -179,13 +179,13 @@ public class showLevelButton : MonoBehaviour
 		var imageGroups = GetComponentsInChildren<Image>();
 		foreach(var child in imageGroups)
 		{
-			child.color = new Color(1f, 1f, 1f, 0.5f);
+			child.color = new Color(1f, 1f, 1f, buttonLockedAlpha);
 
 		}
 		var imageGroupTwos = GetComponentsInChildren<Text>();
 		foreach(var child in imageGroupTwos)
 		{
-			child.color = new Color(1f, 1f, 1f, 0.3f);
+			child.color = new Color(1f, 1f, 1f, buttonTextLockedAlpha);
 		}
 		
 		if (buttonImage != null) //ANOTHER IMAGE COMPONENT WAS SENT ABOVE, FOR OPTIONAL BUTTON GRAPHIC: "left"
