@@ -8,7 +8,7 @@ public class NavigationButton : MonoBehaviour
 
 	//THIS IS SO THE PLAYER CAN HOLD DOWN THE RIGHT THUMBSTICK CIRCLE BUTTON FOR THE WHOLE FADE TIME
 	//AND IT WON'T JUMP BACK TO THE LEVEL.
-	static float s_LastMenuButtonPressTime;
+	static float s_LastMenuButtonPressTime = float.NegativeInfinity;
 	public float menuButtonPressThreshold = 10.0f;
 
 
@@ -45,11 +45,11 @@ public class NavigationButton : MonoBehaviour
 	
 	void OnMenuButtonPressed()
 	{
-		float timeSinceLastPress = Time.time - s_LastMenuButtonPressTime;
+		float timeSinceLastPress = Time.unscaledTime - s_LastMenuButtonPressTime;
 		if (timeSinceLastPress < menuButtonPressThreshold)
 			return;
 		
-		s_LastMenuButtonPressTime = Time.time;
+		s_LastMenuButtonPressTime = Time.unscaledTime;
 		
 		OnClick();
 

@@ -10,10 +10,11 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float scale = 1f, scaledTime, unscaledDelta;
+        static float scale = 1f, scaledTime, unscaledDelta, unscaledTotal;
         internal static bool inFixedStep;
         public static float timeScale { get => scale; set => scale = value; }
         public static float time => scaledTime;
+        public static float unscaledTime => unscaledTotal;
         public static float deltaTime => inFixedStep ? Host.FixedStep : unscaledDelta * scale;
         internal static int frameCount { get; private set; }
 
@@ -21,10 +22,11 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDelta = dt;
+            unscaledTotal += dt;
             scaledTime += dt * scale;
         }
 
-        internal static void Reset() { scale = 1f; scaledTime = 0; unscaledDelta = 0; frameCount = 0; }
+        internal static void Reset() { scale = 1f; scaledTime = 0; unscaledDelta = 0; unscaledTotal = 0; frameCount = 0; }
     }
 
     public static class Debug
