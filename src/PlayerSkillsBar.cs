@@ -61,7 +61,7 @@ public class PlayerSkillsBar : MonoBehaviour
 		// Show only the skills equal or below its value
 		for (int i = 0; i < SkillLevelValue; i++) 
 		{
-			if (SkillLevelValue > i) 
+			if (ListOfSkills.Length > i) 
 			{
 				ListOfSkills [i].gameObject.SetActive (true);
 			}
