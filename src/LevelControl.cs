@@ -865,10 +865,10 @@ public class LevelControl : MonoBehaviour
                 // between spawns spreads them out over time.
                 Vector3 pos = spawnPoint.position + (Vector3)UnityEngine.Random.insideUnitCircle * 1;
 
-                enemies.Add((GameObject)Instantiate(wave.prefabEnemy1, pos, Quaternion.identity));
+                enemies.Add(Instantiate(wave.prefabEnemy1, pos, Quaternion.identity));
                 // The spawn effect is destroyed after 2 s no matter what, so the effect prefab
                 // needs no cleanup of its own.
-                Destroy((GameObject)Instantiate(spawnEffect, pos, Quaternion.identity), 2f);
+                Destroy(Instantiate(spawnEffect, pos, Quaternion.identity), 2f);
                 yield return new WaitForSeconds(0.1f);
             }
 
@@ -876,8 +876,8 @@ public class LevelControl : MonoBehaviour
             {
                 Vector3 pos = spawnPoint.position + (Vector3)UnityEngine.Random.insideUnitCircle * 1;
 
-                enemies.Add((GameObject)Instantiate(wave.prefabEnemy2, pos, Quaternion.identity));
-                Destroy((GameObject)Instantiate(spawnEffect, pos, Quaternion.identity), 2f);
+                enemies.Add(Instantiate(wave.prefabEnemy2, pos, Quaternion.identity));
+                Destroy(Instantiate(spawnEffect, pos, Quaternion.identity), 2f);
                 yield return new WaitForSeconds(0.1f);
             }
 
@@ -885,8 +885,8 @@ public class LevelControl : MonoBehaviour
             {
                 Vector3 pos = spawnPoint.position + (Vector3)UnityEngine.Random.insideUnitCircle * 1;
 
-                enemies.Add((GameObject)Instantiate(wave.prefabEnemy3, pos, Quaternion.identity));
-                Destroy((GameObject)Instantiate(spawnEffect, pos, Quaternion.identity), 2f);
+                enemies.Add(Instantiate(wave.prefabEnemy3, pos, Quaternion.identity));
+                Destroy(Instantiate(spawnEffect, pos, Quaternion.identity), 2f);
                 yield return new WaitForSeconds(0.1f);
             }
 
@@ -894,8 +894,8 @@ public class LevelControl : MonoBehaviour
             {
                 Vector3 pos = spawnPoint.position + (Vector3)UnityEngine.Random.insideUnitCircle * 1;
 
-                enemies.Add((GameObject)Instantiate(wave.prefabEnemy4, pos, Quaternion.identity));
-                Destroy((GameObject)Instantiate(spawnEffect, pos, Quaternion.identity), 2f);
+                enemies.Add(Instantiate(wave.prefabEnemy4, pos, Quaternion.identity));
+                Destroy(Instantiate(spawnEffect, pos, Quaternion.identity), 2f);
                 yield return new WaitForSeconds(0.1f);
             }
 
@@ -903,8 +903,8 @@ public class LevelControl : MonoBehaviour
             {
                 Vector3 pos = spawnPoint.position + (Vector3)UnityEngine.Random.insideUnitCircle * 1;
 
-                enemies.Add((GameObject)Instantiate(wave.prefabEnemy5, pos, Quaternion.identity));
-                Destroy((GameObject)Instantiate(spawnEffect, pos, Quaternion.identity), 2f);
+                enemies.Add(Instantiate(wave.prefabEnemy5, pos, Quaternion.identity));
+                Destroy(Instantiate(spawnEffect, pos, Quaternion.identity), 2f);
                 yield return new WaitForSeconds(0.1f);
             }
 
