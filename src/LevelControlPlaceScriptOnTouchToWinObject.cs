@@ -85,7 +85,7 @@ public class LevelControlPlaceScriptOnTouchToWinObject : MonoBehaviour {
 
 		if(sfxPrefab != null)
 		{
-			var sfx = (GameObject)Instantiate(sfxPrefab, transform.position, Quaternion.identity);		//ADD sfxPrefab SPAWNED WHEN THE LEVEL IS COMPLETE
+			var sfx = Instantiate(sfxPrefab, transform.position, Quaternion.identity);		//ADD sfxPrefab SPAWNED WHEN THE LEVEL IS COMPLETE
 			Destroy(sfx.gameObject, 1);
 		}
 
@@ -277,7 +277,7 @@ public class LevelControlPlaceScriptOnTouchToWinObject : MonoBehaviour {
 		{
 			StartCoroutine(messageManager());
 
-			var message = (GameObject)Instantiate(showMessagePrefab, transform.position, Quaternion.identity);
+			var message = Instantiate(showMessagePrefab, transform.position, Quaternion.identity);
 			if( helpMessageSprite != null ) // HINT SPRITE FROM NAVIGATION GARAGE (HOLD) ARROW
 			{
 				SpriteRenderer[] spriteRendererGroup = message.GetComponentsInChildren<SpriteRenderer>();

@@ -30,7 +30,7 @@ public class TouchObjectToGoToScene : MonoBehaviour
 
             // Spawned one unit toward negative Z so it draws in front of the object; removed after
             // one second.
-            GameObject effectSFX = Instantiate(sfxPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+            GameObject effectSFX = Instantiate(sfxPrefab, transform.position - Vector3.forward, Quaternion.identity);
             Destroy(effectSFX.gameObject, 1);
 
             // Each player contact starts another load unless the collider is turned off on touch.

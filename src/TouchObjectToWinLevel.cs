@@ -20,7 +20,7 @@ public class TouchObjectToWinLevel : MonoBehaviour
 
             print("PLAYER TOUCHED OBJECT TO WIN LEVEL!");
 
-            GameObject effectSFX = Instantiate(sfxPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+            GameObject effectSFX = Instantiate(sfxPrefab, transform.position - Vector3.forward, Quaternion.identity);
             Destroy(effectSFX.gameObject, 1);
 
             LevelControl.isLevelComplete = true;
