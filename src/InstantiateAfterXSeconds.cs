@@ -19,16 +19,13 @@ using PathologicalGames;
 
 
 
-using UnityEngine;
 
 
 
-using System.Collections.Generic;
 
 
 using UnityEngine.SceneManagement;
 
-using UnityEngine.UI;
 
 using UnityEngine.Purchasing;
 
