@@ -64,13 +64,13 @@ public class InstantiateAfterXSeconds : MonoBehaviour
     private void Start()
     {
 
-        StartCoroutine(Example());
+        StartCoroutine(SpawnAfterDelay());
 
     }
 
 
 
-    IEnumerator Example()
+    IEnumerator SpawnAfterDelay()
     {
 
         // The wait uses scaled time, so a pause delays the spawn.
