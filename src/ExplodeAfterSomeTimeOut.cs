@@ -13,7 +13,7 @@ public class ExplodeAfterSomeTimeOut : MonoBehaviour {
 	{
 		Destroy (gameObject, DestroyInSeconds);
 		// Offset one unit along -Z from this object; the effect is removed after 1 second.
-		GameObject eDeath = Instantiate (deathPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+		GameObject eDeath = Instantiate (deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 		Destroy (eDeath, 1f);
 	}
 }

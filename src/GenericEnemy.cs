@@ -434,7 +434,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		{
 			Transform instantiatedProjectile = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position-Vector3.forward, transform.rotation);
 		}else{
-			GameObject instantiatedProjectile = (GameObject) Instantiate(bloodPrefab, position-Vector3.forward, transform.rotation);
+			GameObject instantiatedProjectile = Instantiate(bloodPrefab, position-Vector3.forward, transform.rotation);
 			Destroy(instantiatedProjectile.gameObject, 1);
 		}
 		
@@ -444,7 +444,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 			{
 				Transform instantiatedProjectile = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(soundAlarmPrefab, this.transform.position, Quaternion.identity);
 			}else{
-				GameObject instantiatedProjectile = (GameObject) Instantiate(soundAlarmPrefab, this.transform.position, Quaternion.identity);
+				GameObject instantiatedProjectile = Instantiate(soundAlarmPrefab, this.transform.position, Quaternion.identity);
 				Destroy(instantiatedProjectile.gameObject, 1);
 			}
 		}
@@ -575,7 +575,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		{
 			if(healthBoostPrefab != null)
 			{
-				GameObject instantiatedGainHealth = (GameObject) Instantiate(healthBoostPrefab, transform.position-Vector3.forward, Quaternion.identity);
+				GameObject instantiatedGainHealth = Instantiate(healthBoostPrefab, transform.position-Vector3.forward, Quaternion.identity);
 			}
 		}
 		
@@ -698,7 +698,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		{
 			Transform instantiatedProjectile = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(deathPrefab, transform.position-Vector3.forward, Quaternion.identity);
 		}else{
-			GameObject instantiatedProjectile = (GameObject) Instantiate(deathPrefab, transform.position-Vector3.forward, Quaternion.identity);
+			GameObject instantiatedProjectile = Instantiate(deathPrefab, transform.position-Vector3.forward, Quaternion.identity);
 			Destroy (instantiatedProjectile.gameObject, timeTillDestroyDeathPrefab);
 		}
 		
@@ -726,7 +726,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 				{
 					Transform instantiatedProjectile = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(dropItemOnDeathPrefab, transform.position-Vector3.forward, Quaternion.identity);
 				}else{
-					GameObject instantiatedProjectile = (GameObject) Instantiate(dropItemOnDeathPrefab, transform.position-Vector3.forward, Quaternion.identity);
+					GameObject instantiatedProjectile = Instantiate(dropItemOnDeathPrefab, transform.position-Vector3.forward, Quaternion.identity);
 				}
 				secondsSinceLastItemDrop = 0;
 			}
@@ -1413,7 +1413,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 					{
 						Transform instantiatedProjectile = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(dropItemAfterSomeTimePrefab, transform.position-Vector3.forward, Quaternion.identity);
 					}else{
-						GameObject instantiatedProjectile = (GameObject) Instantiate(dropItemAfterSomeTimePrefab, transform.position-Vector3.forward, Quaternion.identity);
+						GameObject instantiatedProjectile = Instantiate(dropItemAfterSomeTimePrefab, transform.position-Vector3.forward, Quaternion.identity);
 					}
 					
 					secondsSinceLastItemDrop = 0;
@@ -1434,7 +1434,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 			percentHP = HP*1.0f/startingHP*1.0f;
 			if(healthMeterGameObject != null)
 			{ //resize player health meter represented in rectangle at top left of level
-				healthMeterGameObject.transform.localScale = new Vector3((float)percentHP, 1, 1);
+				healthMeterGameObject.transform.localScale = new Vector3(percentHP, 1, 1);
 			}else{
 				Debug.Log("Hiding Enemy health meter because it was not assigned.");
 			}

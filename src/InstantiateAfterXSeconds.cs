@@ -96,7 +96,7 @@ public class InstantiateAfterXSeconds : MonoBehaviour
 
             {
 
-                GameObject explosion = Instantiate(afterDeathPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+                GameObject explosion = Instantiate(afterDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 
             }
 

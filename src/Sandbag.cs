@@ -124,7 +124,7 @@ public class Sandbag : MonoBehaviour, Damageable
 		if (isBloodPrefabPooled) {	
 			Transform clone1 = PoolManager.Pools ["Projectiles"].Spawn (bloodPrefab, position - Vector3.forward, Quaternion.identity);
 		} else {
-			GameObject clone1 = Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity) as GameObject;
+			GameObject clone1 = Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
 			Destroy (clone1.gameObject, 1f);	
 		}
 		
@@ -134,7 +134,7 @@ public class Sandbag : MonoBehaviour, Damageable
 				Transform clone1 = PoolManager.Pools ["Projectiles"].Spawn (soundAlarmPrefab, transform.position, Quaternion.identity);
 				
 			} else {
-				GameObject clone1 = Instantiate(soundAlarmPrefab, transform.position, Quaternion.identity) as GameObject;
+				GameObject clone1 = Instantiate(soundAlarmPrefab, transform.position, Quaternion.identity);
 				Destroy (clone1.gameObject, 1f);
 			}
 			thisSandbagHasAlreadyBeenAlarmed = true;
@@ -365,7 +365,7 @@ public class Sandbag : MonoBehaviour, Damageable
 			Transform clone1 = PoolManager.Pools ["Projectiles"].Spawn (deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 			
 		} else {
-			GameObject clone = Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+			GameObject clone = Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 			Destroy (clone.gameObject, timeTillDestroyDeathPrefab);
 		}
 		
@@ -385,7 +385,7 @@ public class Sandbag : MonoBehaviour, Damageable
 						// be empty when the roll succeeds.
 						Transform clone1 = PoolManager.Pools ["Projectiles"].Spawn (dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
 					} else {
-						GameObject clone1 = Instantiate(dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+						GameObject clone1 = Instantiate(dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
 					}
 					
 					secondsSinceLastItemDrop = 0f;
@@ -400,7 +400,7 @@ public class Sandbag : MonoBehaviour, Damageable
 					if (isDropItemDeathPrefabPooled) {	
 						Transform clone1 = PoolManager.Pools ["Projectiles"].Spawn (dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 					} else {
-						GameObject clone1 = Instantiate(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+						GameObject clone1 = Instantiate(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 						
 					}
 					
@@ -520,7 +520,7 @@ public class Sandbag : MonoBehaviour, Damageable
 				}
 				else
 				{
-					GameObject clone1 = Instantiate(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+					GameObject clone1 = Instantiate(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}
 				
 				secondsSinceLastItemDrop = 0f;
