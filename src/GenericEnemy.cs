@@ -880,11 +880,11 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		{
 			if (angleDifference > 0f)
 			{
-				_animator.SetBool("Moving", true);
+				_animator.SetBool(AnimatorPropertyKeys.Moving, true);
 			}
 			else
 			{
-				_animator.SetBool("Moving", false);
+				_animator.SetBool(AnimatorPropertyKeys.Moving, false);
 			}
 		}
 
@@ -995,7 +995,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 						}
 						if(_animator != null)
 						{
-							_animator.SetBool("Moving", false);
+							_animator.SetBool(AnimatorPropertyKeys.Moving, false);
 						}
 						if(_audio != null)
 						{
@@ -1014,7 +1014,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 						}
 						if(_animator != null)
 						{
-							_animator.SetBool("Moving", true);
+							_animator.SetBool(AnimatorPropertyKeys.Moving, true);
 						}
 						if(_audio != null)
 						{
@@ -1031,7 +1031,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 
 				if(_animator != null)
 				{
-					_animator.SetBool("Moving", false);
+					_animator.SetBool(AnimatorPropertyKeys.Moving, false);
 				}
 				if(_audio != null)
 				{
@@ -1067,7 +1067,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 						// trigger.
 						if(currentWeaponType == WeaponType.Knife)
 						{
-							_animator.SetTrigger("FireKnife");
+							_animator.SetTrigger(AnimatorPropertyKeys.FireKnife);
 						}else if(currentWeaponType == WeaponType.NinjaStar || currentWeaponType == WeaponType.ThrowingAxe)
 						{
 							_animator.SetTrigger(AnimatorPropertyKeys.FireThrow);
@@ -1314,7 +1314,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 
 				if(_animator != null)
 				{
-					_animator.SetBool("Moving", false);
+					_animator.SetBool(AnimatorPropertyKeys.Moving, false);
 				}
 				if(_audio != null)
 				{
@@ -1444,7 +1444,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		{
 			if(playFireAnimationOnTouch)
 			{
-				_animator.SetTrigger("FireKnife");
+				_animator.SetTrigger(AnimatorPropertyKeys.FireKnife);
 			}
 		}
 
@@ -1583,7 +1583,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		
 		if(_animator != null)
 		{
-			_animator.SetBool("Moving", true);
+			_animator.SetBool(AnimatorPropertyKeys.Moving, true);
 		}
 		
 		// Check distance and navigate to player if too far away.
