@@ -511,13 +511,13 @@ public class GenericEnemy : MonoBehaviour, Damageable
 				
 				// Difficulty mapping used throughout: 4 impossible, 3 hard, 1 easy, and every
 				// other value (2, or 0 when the preference was never saved) falls to medium.
-				if(currentDifficulty == 4)
+				if(currentDifficulty == (int)GameManager.EnemyDifficulty.Ascended)
 				{
 					LevelControl.IncrementXPTotal(XpPlayerImpossible);
-				}else if(currentDifficulty == 3)
+				}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Hard)
 				{
 					LevelControl.IncrementXPTotal(XpPlayerHard);
-				}else if(currentDifficulty == 1)
+				}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Easy)
 				{
 					LevelControl.IncrementXPTotal(XpPlayerEasy);
 				}else{
@@ -543,13 +543,13 @@ public class GenericEnemy : MonoBehaviour, Damageable
 					LevelControl.IncrementSidekickKnifeKillsTotal();	
 				}
 				
-				if(currentDifficulty == 4)
+				if(currentDifficulty == (int)GameManager.EnemyDifficulty.Ascended)
 				{
 					LevelControl.IncrementXPTotal(XpSidekickImpossible);
-				}else if(currentDifficulty == 3)
+				}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Hard)
 				{
 					LevelControl.IncrementXPTotal(XpSidekickHard);
-				}else if(currentDifficulty == 1)
+				}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Easy)
 				{
 					LevelControl.IncrementXPTotal(XpSidekickEasy);
 				}else{
@@ -596,13 +596,13 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		if(whoDidTheDamage == "Player")
 		{
 			
-			if(currentDifficulty == 4)
+			if(currentDifficulty == (int)GameManager.EnemyDifficulty.Ascended)
 			{
 				XpAmountOnDeath = XpPlayerImpossible;
-			}else if(currentDifficulty == 3)
+			}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Hard)
 			{
 				XpAmountOnDeath = XpPlayerHard;
-			}else if(currentDifficulty == 1)
+			}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Easy)
 			{
 				XpAmountOnDeath = XpPlayerEasy;
 			}else{
@@ -612,13 +612,13 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		}else if(whoDidTheDamage == "Sidekick")
 		{
 			
-			if(currentDifficulty == 4)
+			if(currentDifficulty == (int)GameManager.EnemyDifficulty.Ascended)
 			{
 				XpAmountOnDeath = XpSidekickImpossible;
-			}else if(currentDifficulty == 3)
+			}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Hard)
 			{
 				XpAmountOnDeath = XpSidekickHard;
-			}else if(currentDifficulty == 1)
+			}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Easy)
 			{
 				XpAmountOnDeath = XpSidekickEasy;
 			}else{
@@ -922,13 +922,13 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		// The PlayerPrefs default of 0 for a missing key lands in the medium branch below.
 		currentDifficulty = PlayerPrefs.GetInt("currentDifficulty");
 		
-		if(currentDifficulty == 4)
+		if(currentDifficulty == (int)GameManager.EnemyDifficulty.Ascended)
 		{
 			moveSpeed = moveSpeed * impossibleMoveSpeedModifier;
-		}else if(currentDifficulty == 3)
+		}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Hard)
 		{
 			moveSpeed = moveSpeed * hardMoveSpeedModifier;
-		}else if(currentDifficulty == 1)
+		}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Easy)
 		{
 			moveSpeed = moveSpeed * easyMoveSpeedModifier;
 		}else{
