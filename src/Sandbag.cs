@@ -122,20 +122,20 @@ public class Sandbag : MonoBehaviour, Damageable
 		// Pooled clones are left for the pool to despawn, and unpooled ones are destroyed after 1
 		// second. The offset is one unit along -z, the same as the other spawns here.
 		if (isBloodPrefabPooled) {	
-			Transform clone1 = PoolManager.Pools ["Projectiles"].Spawn (bloodPrefab, position - Vector3.forward, Quaternion.identity);
+			Transform blood = PoolManager.Pools ["Projectiles"].Spawn (bloodPrefab, position - Vector3.forward, Quaternion.identity);
 		} else {
-			GameObject clone1 = Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
-			Destroy (clone1.gameObject, 1f);	
+			GameObject blood = Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
+			Destroy (blood.gameObject, 1f);	
 		}
 		
 		// Runs on every hit, including when the object is indestructible.
 		if (soundAlarmWhenHit) {
 			if (isSoundAlarmPrefabPooled) {	
-				Transform clone1 = PoolManager.Pools ["Projectiles"].Spawn (soundAlarmPrefab, transform.position, Quaternion.identity);
+				Transform alarm = PoolManager.Pools ["Projectiles"].Spawn (soundAlarmPrefab, transform.position, Quaternion.identity);
 				
 			} else {
-				GameObject clone1 = Instantiate(soundAlarmPrefab, transform.position, Quaternion.identity);
-				Destroy (clone1.gameObject, 1f);
+				GameObject alarm = Instantiate(soundAlarmPrefab, transform.position, Quaternion.identity);
+				Destroy (alarm.gameObject, 1f);
 			}
 			thisSandbagHasAlreadyBeenAlarmed = true;
 		}
@@ -225,9 +225,9 @@ public class Sandbag : MonoBehaviour, Damageable
 			{
 				// Always spawned from the "Projectiles" pool, so xpNumberPrefab must be registered
 				// there and must carry XpNumber.
-				Transform clone1 = PoolManager.Pools ["Projectiles"].Spawn (xpNumberPrefab, transform.position, Quaternion.identity);
+				Transform xpNumber = PoolManager.Pools ["Projectiles"].Spawn (xpNumberPrefab, transform.position, Quaternion.identity);
 				
-				clone1.gameObject.GetComponent<XpNumber>().UpdateGetXP(XpAmountOnDeath);
+				xpNumber.gameObject.GetComponent<XpNumber>().UpdateGetXP(XpAmountOnDeath);
 			}
 			
 			StartCoroutine(changeColorOnTakeDamage());
@@ -362,7 +362,7 @@ public class Sandbag : MonoBehaviour, Damageable
 	public void Die()
 	{
 		if (isDeathPrefabPooled) {	
-			Transform clone1 = PoolManager.Pools ["Projectiles"].Spawn (deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			Transform death = PoolManager.Pools ["Projectiles"].Spawn (deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 			
 		} else {
 			GameObject clone = Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
@@ -383,9 +383,9 @@ public class Sandbag : MonoBehaviour, Damageable
 					if (isRandomDropItemsDeathPrefabPooled) {	
 						// The exclusive upper bound keeps the index in range. The array must not
 						// be empty when the roll succeeds.
-						Transform clone1 = PoolManager.Pools ["Projectiles"].Spawn (dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
+						Transform drop = PoolManager.Pools ["Projectiles"].Spawn (dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
 					} else {
-						GameObject clone1 = Instantiate(dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
+						GameObject drop = Instantiate(dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
 					}
 					
 					secondsSinceLastItemDrop = 0f;
@@ -398,9 +398,9 @@ public class Sandbag : MonoBehaviour, Damageable
 				if(chanceToDropItemOnDeath >= randomNumber)
 				{
 					if (isDropItemDeathPrefabPooled) {	
-						Transform clone1 = PoolManager.Pools ["Projectiles"].Spawn (dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+						Transform drop = PoolManager.Pools ["Projectiles"].Spawn (dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 					} else {
-						GameObject clone1 = Instantiate(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+						GameObject drop = Instantiate(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 						
 					}
 					
@@ -516,11 +516,11 @@ public class Sandbag : MonoBehaviour, Damageable
 			{
 				if(isDropItemPrefabPooled)
 				{
-					Transform clone1 = PoolManager.Pools["Projectiles"].Spawn(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
+					Transform drop = PoolManager.Pools["Projectiles"].Spawn(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}
 				else
 				{
-					GameObject clone1 = Instantiate(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
+					GameObject drop = Instantiate(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}
 				
 				secondsSinceLastItemDrop = 0f;
