@@ -434,7 +434,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		{
 			Transform instantiatedProjectile = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position-Vector3.forward, transform.rotation);
 		}else{
-			GameObject instantiatedProjectile = (GameObject) Instantiate(bloodPrefab, position-Vector3.forward, transform.rotation);
+			GameObject instantiatedProjectile = Instantiate(bloodPrefab, position-Vector3.forward, transform.rotation);
 			Destroy(instantiatedProjectile.gameObject, 1);
 		}
 		
@@ -444,7 +444,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 			{
 				Transform instantiatedProjectile = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(soundAlarmPrefab, this.transform.position, Quaternion.identity);
 			}else{
-				GameObject instantiatedProjectile = (GameObject) Instantiate(soundAlarmPrefab, this.transform.position, Quaternion.identity);
+				GameObject instantiatedProjectile = Instantiate(soundAlarmPrefab, this.transform.position, Quaternion.identity);
 				Destroy(instantiatedProjectile.gameObject, 1);
 			}
 		}
@@ -511,13 +511,13 @@ public class GenericEnemy : MonoBehaviour, Damageable
 				
 				// Difficulty mapping used throughout: 4 impossible, 3 hard, 1 easy, and every
 				// other value (2, or 0 when the preference was never saved) falls to medium.
-				if(currentDifficulty == 4)
+				if(currentDifficulty == (int)GameManager.EnemyDifficulty.Ascended)
 				{
 					LevelControl.IncrementXPTotal(XpPlayerImpossible);
-				}else if(currentDifficulty == 3)
+				}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Hard)
 				{
 					LevelControl.IncrementXPTotal(XpPlayerHard);
-				}else if(currentDifficulty == 1)
+				}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Easy)
 				{
 					LevelControl.IncrementXPTotal(XpPlayerEasy);
 				}else{
@@ -543,13 +543,13 @@ public class GenericEnemy : MonoBehaviour, Damageable
 					LevelControl.IncrementSidekickKnifeKillsTotal();	
 				}
 				
-				if(currentDifficulty == 4)
+				if(currentDifficulty == (int)GameManager.EnemyDifficulty.Ascended)
 				{
 					LevelControl.IncrementXPTotal(XpSidekickImpossible);
-				}else if(currentDifficulty == 3)
+				}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Hard)
 				{
 					LevelControl.IncrementXPTotal(XpSidekickHard);
-				}else if(currentDifficulty == 1)
+				}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Easy)
 				{
 					LevelControl.IncrementXPTotal(XpSidekickEasy);
 				}else{
@@ -575,7 +575,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		{
 			if(healthBoostPrefab != null)
 			{
-				GameObject instantiatedGainHealth = (GameObject) Instantiate(healthBoostPrefab, transform.position-Vector3.forward, Quaternion.identity);
+				GameObject instantiatedGainHealth = Instantiate(healthBoostPrefab, transform.position-Vector3.forward, Quaternion.identity);
 			}
 		}
 		
@@ -596,13 +596,13 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		if(whoDidTheDamage == "Player")
 		{
 			
-			if(currentDifficulty == 4)
+			if(currentDifficulty == (int)GameManager.EnemyDifficulty.Ascended)
 			{
 				XpAmountOnDeath = XpPlayerImpossible;
-			}else if(currentDifficulty == 3)
+			}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Hard)
 			{
 				XpAmountOnDeath = XpPlayerHard;
-			}else if(currentDifficulty == 1)
+			}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Easy)
 			{
 				XpAmountOnDeath = XpPlayerEasy;
 			}else{
@@ -612,13 +612,13 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		}else if(whoDidTheDamage == "Sidekick")
 		{
 			
-			if(currentDifficulty == 4)
+			if(currentDifficulty == (int)GameManager.EnemyDifficulty.Ascended)
 			{
 				XpAmountOnDeath = XpSidekickImpossible;
-			}else if(currentDifficulty == 3)
+			}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Hard)
 			{
 				XpAmountOnDeath = XpSidekickHard;
-			}else if(currentDifficulty == 1)
+			}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Easy)
 			{
 				XpAmountOnDeath = XpSidekickEasy;
 			}else{
@@ -698,7 +698,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		{
 			Transform instantiatedProjectile = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(deathPrefab, transform.position-Vector3.forward, Quaternion.identity);
 		}else{
-			GameObject instantiatedProjectile = (GameObject) Instantiate(deathPrefab, transform.position-Vector3.forward, Quaternion.identity);
+			GameObject instantiatedProjectile = Instantiate(deathPrefab, transform.position-Vector3.forward, Quaternion.identity);
 			Destroy (instantiatedProjectile.gameObject, timeTillDestroyDeathPrefab);
 		}
 		
@@ -726,7 +726,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 				{
 					Transform instantiatedProjectile = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(dropItemOnDeathPrefab, transform.position-Vector3.forward, Quaternion.identity);
 				}else{
-					GameObject instantiatedProjectile = (GameObject) Instantiate(dropItemOnDeathPrefab, transform.position-Vector3.forward, Quaternion.identity);
+					GameObject instantiatedProjectile = Instantiate(dropItemOnDeathPrefab, transform.position-Vector3.forward, Quaternion.identity);
 				}
 				secondsSinceLastItemDrop = 0;
 			}
@@ -880,11 +880,11 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		{
 			if (angleDifference > 0f)
 			{
-				_animator.SetBool("Moving", true);
+				_animator.SetBool(AnimatorPropertyKeys.Moving, true);
 			}
 			else
 			{
-				_animator.SetBool("Moving", false);
+				_animator.SetBool(AnimatorPropertyKeys.Moving, false);
 			}
 		}
 
@@ -922,13 +922,13 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		// The PlayerPrefs default of 0 for a missing key lands in the medium branch below.
 		currentDifficulty = PlayerPrefs.GetInt("currentDifficulty");
 		
-		if(currentDifficulty == 4)
+		if(currentDifficulty == (int)GameManager.EnemyDifficulty.Ascended)
 		{
 			moveSpeed = moveSpeed * impossibleMoveSpeedModifier;
-		}else if(currentDifficulty == 3)
+		}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Hard)
 		{
 			moveSpeed = moveSpeed * hardMoveSpeedModifier;
-		}else if(currentDifficulty == 1)
+		}else if(currentDifficulty == (int)GameManager.EnemyDifficulty.Easy)
 		{
 			moveSpeed = moveSpeed * easyMoveSpeedModifier;
 		}else{
@@ -995,7 +995,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 						}
 						if(_animator != null)
 						{
-							_animator.SetBool("Moving", false);
+							_animator.SetBool(AnimatorPropertyKeys.Moving, false);
 						}
 						if(_audio != null)
 						{
@@ -1014,7 +1014,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 						}
 						if(_animator != null)
 						{
-							_animator.SetBool("Moving", true);
+							_animator.SetBool(AnimatorPropertyKeys.Moving, true);
 						}
 						if(_audio != null)
 						{
@@ -1031,7 +1031,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 
 				if(_animator != null)
 				{
-					_animator.SetBool("Moving", false);
+					_animator.SetBool(AnimatorPropertyKeys.Moving, false);
 				}
 				if(_audio != null)
 				{
@@ -1067,7 +1067,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 						// trigger.
 						if(currentWeaponType == WeaponType.Knife)
 						{
-							_animator.SetTrigger("FireKnife");
+							_animator.SetTrigger(AnimatorPropertyKeys.FireKnife);
 						}else if(currentWeaponType == WeaponType.NinjaStar || currentWeaponType == WeaponType.ThrowingAxe)
 						{
 							_animator.SetTrigger(AnimatorPropertyKeys.FireThrow);
@@ -1314,7 +1314,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 
 				if(_animator != null)
 				{
-					_animator.SetBool("Moving", false);
+					_animator.SetBool(AnimatorPropertyKeys.Moving, false);
 				}
 				if(_audio != null)
 				{
@@ -1413,7 +1413,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 					{
 						Transform instantiatedProjectile = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(dropItemAfterSomeTimePrefab, transform.position-Vector3.forward, Quaternion.identity);
 					}else{
-						GameObject instantiatedProjectile = (GameObject) Instantiate(dropItemAfterSomeTimePrefab, transform.position-Vector3.forward, Quaternion.identity);
+						GameObject instantiatedProjectile = Instantiate(dropItemAfterSomeTimePrefab, transform.position-Vector3.forward, Quaternion.identity);
 					}
 					
 					secondsSinceLastItemDrop = 0;
@@ -1434,7 +1434,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 			percentHP = HP*1.0f/startingHP*1.0f;
 			if(healthMeterGameObject != null)
 			{ //resize player health meter represented in rectangle at top left of level
-				healthMeterGameObject.transform.localScale = new Vector3((float)percentHP, 1, 1);
+				healthMeterGameObject.transform.localScale = new Vector3(percentHP, 1, 1);
 			}else{
 				Debug.Log("Hiding Enemy health meter because it was not assigned.");
 			}
@@ -1444,7 +1444,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		{
 			if(playFireAnimationOnTouch)
 			{
-				_animator.SetTrigger("FireKnife");
+				_animator.SetTrigger(AnimatorPropertyKeys.FireKnife);
 			}
 		}
 
@@ -1583,7 +1583,7 @@ public class GenericEnemy : MonoBehaviour, Damageable
 		
 		if(_animator != null)
 		{
-			_animator.SetBool("Moving", true);
+			_animator.SetBool(AnimatorPropertyKeys.Moving, true);
 		}
 		
 		// Check distance and navigate to player if too far away.

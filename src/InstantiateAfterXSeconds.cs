@@ -19,16 +19,13 @@ using PathologicalGames;
 
 
 
-using UnityEngine;
 
 
 
-using System.Collections.Generic;
 
 
 using UnityEngine.SceneManagement;
 
-using UnityEngine.UI;
 
 using UnityEngine.Purchasing;
 
@@ -67,13 +64,13 @@ public class InstantiateAfterXSeconds : MonoBehaviour
     private void Start()
     {
 
-        StartCoroutine(Example());
+        StartCoroutine(SpawnAfterDelay());
 
     }
 
 
 
-    IEnumerator Example()
+    IEnumerator SpawnAfterDelay()
     {
 
         // The wait uses scaled time, so a pause delays the spawn.
@@ -99,7 +96,7 @@ public class InstantiateAfterXSeconds : MonoBehaviour
 
             {
 
-                GameObject explosion = Instantiate(afterDeathPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+                GameObject explosion = Instantiate(afterDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 
             }
 
