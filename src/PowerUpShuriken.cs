@@ -13,7 +13,6 @@ using Pixelplacement;
 
 
 
-using UnityEngine;
 
 
 
@@ -21,7 +20,6 @@ using UnityEngine;
 
 using UnityEngine.SceneManagement;
 
-using UnityEngine.UI;
 
 using UnityEngine.Purchasing;
 

@@ -17,7 +17,6 @@ using JaldeVia.CameraAnimations;
 
 using UnityEngine.SceneManagement;
 
-using UnityEngine.UI;
 
 using UnityEngine.Purchasing;
 

@@ -18,7 +18,6 @@ using JaldeVia.CameraAnimations;
 using System;
 
 
-using System.Collections.Generic;
 
 
 using UnityEngine.SceneManagement;
