@@ -47,43 +47,40 @@ public class MoveMeToSpawnPoints : MonoBehaviour
 	{
 		if (flipCoin == 1)
 		{
-			Transform transform = spawnPointN;
+			Transform northPoint = spawnPointN;
 			// The lower bound is itself random, between the point and point minus offsetPosition,
-			// and the upper bound likewise on the plus side. With x = 10 and offset 2, num is in
-			// [8,10], max in [10,12], and the final x in [8,12], weighted toward 10.
-			float num = Random.Range(transform.transform.position.x, transform.transform.position.x - offsetPosition);
-			float max = Random.Range(transform.transform.position.x, transform.transform.position.x + offsetPosition);
-			float x = Random.Range(num, max);
-			float num2 = Random.Range(transform.transform.position.y, transform.transform.position.y - offsetPosition);
-			float max2 = Random.Range(transform.transform.position.y, transform.transform.position.y + offsetPosition);
-			float y = Random.Range(num2, max2);
+			// and the upper bound likewise on the plus side. With x = 10 and offset 2, northMinX
+			// is in [8,10], northMaxX in [10,12], and the final x in [8,12], weighted toward 10.
+			float northMinX = Random.Range(northPoint.position.x, northPoint.position.x - offsetPosition);
+			float northMaxX = Random.Range(northPoint.position.x, northPoint.position.x + offsetPosition);
+			float northX = Random.Range(northMinX, northMaxX);
+			float northMinY = Random.Range(northPoint.position.y, northPoint.position.y - offsetPosition);
+			float northMaxY = Random.Range(northPoint.position.y, northPoint.position.y + offsetPosition);
+			float northY = Random.Range(northMinY, northMaxY);
 			// Z is taken straight from the spawn point; only X and Y are scattered.
-			base.transform.position = new Vector3(x, y, transform.transform.position.z);
-			base.transform.position = base.transform.position;
+			transform.position = new Vector3(northX, northY, northPoint.position.z);
 		}
 		if (flipCoin == 2)
 		{
-			Transform transform2 = spawnPointS;
-			float num3 = Random.Range(transform2.transform.position.x, transform2.transform.position.x - offsetPosition);
-			float max3 = Random.Range(transform2.transform.position.x, transform2.transform.position.x + offsetPosition);
-			float x2 = Random.Range(num3, max3);
-			float num4 = Random.Range(transform2.transform.position.y, transform2.transform.position.y - offsetPosition);
-			float max4 = Random.Range(transform2.transform.position.y, transform2.transform.position.y + offsetPosition);
-			float y2 = Random.Range(num4, max4);
-			base.transform.position = new Vector3(x2, y2, transform2.transform.position.z);
-			base.transform.position = base.transform.position;
+			Transform southPoint = spawnPointS;
+			float southMinX = Random.Range(southPoint.position.x, southPoint.position.x - offsetPosition);
+			float southMaxX = Random.Range(southPoint.position.x, southPoint.position.x + offsetPosition);
+			float southX = Random.Range(southMinX, southMaxX);
+			float southMinY = Random.Range(southPoint.position.y, southPoint.position.y - offsetPosition);
+			float southMaxY = Random.Range(southPoint.position.y, southPoint.position.y + offsetPosition);
+			float southY = Random.Range(southMinY, southMaxY);
+			transform.position = new Vector3(southX, southY, southPoint.position.z);
 		}
 		if (flipCoin == 3)
 		{
-			Transform transform3 = spawnPointE;
-			float num5 = Random.Range(transform3.transform.position.x, transform3.transform.position.x - offsetPosition);
-			float max5 = Random.Range(transform3.transform.position.x, transform3.transform.position.x + offsetPosition);
-			float x3 = Random.Range(num5, max5);
-			float num6 = Random.Range(transform3.transform.position.y, transform3.transform.position.y - offsetPosition);
-			float max6 = Random.Range(transform3.transform.position.y, transform3.transform.position.y + offsetPosition);
-			float y3 = Random.Range(num6, max6);
-			base.transform.position = new Vector3(x3, y3, transform3.transform.position.z);
-			base.transform.position = base.transform.position;
+			Transform eastPoint = spawnPointE;
+			float eastMinX = Random.Range(eastPoint.position.x, eastPoint.position.x - offsetPosition);
+			float eastMaxX = Random.Range(eastPoint.position.x, eastPoint.position.x + offsetPosition);
+			float eastX = Random.Range(eastMinX, eastMaxX);
+			float eastMinY = Random.Range(eastPoint.position.y, eastPoint.position.y - offsetPosition);
+			float eastMaxY = Random.Range(eastPoint.position.y, eastPoint.position.y + offsetPosition);
+			float eastY = Random.Range(eastMinY, eastMaxY);
+			transform.position = new Vector3(eastX, eastY, eastPoint.position.z);
 		}
 		// Values 1 to 3 were handled above, so this early return only skips the W block when
 		// flipCoin is not 4.
@@ -91,15 +88,14 @@ public class MoveMeToSpawnPoints : MonoBehaviour
 		{
 			return;
 		}
-		Transform transform4 = spawnPointW;
-		float num7 = Random.Range(transform4.transform.position.x, transform4.transform.position.x - offsetPosition);
-		float max7 = Random.Range(transform4.transform.position.x, transform4.transform.position.x + offsetPosition);
-		float x4 = Random.Range(num7, max7);
-		float num8 = Random.Range(transform4.transform.position.y, transform4.transform.position.y - offsetPosition);
-		float max8 = Random.Range(transform4.transform.position.y, transform4.transform.position.y + offsetPosition);
-		float y4 = Random.Range(num8, max8);
-		base.transform.position = new Vector3(x4, y4, transform4.transform.position.z);
-		base.transform.position = base.transform.position;
+		Transform westPoint = spawnPointW;
+		float westMinX = Random.Range(westPoint.position.x, westPoint.position.x - offsetPosition);
+		float westMaxX = Random.Range(westPoint.position.x, westPoint.position.x + offsetPosition);
+		float westX = Random.Range(westMinX, westMaxX);
+		float westMinY = Random.Range(westPoint.position.y, westPoint.position.y - offsetPosition);
+		float westMaxY = Random.Range(westPoint.position.y, westPoint.position.y + offsetPosition);
+		float westY = Random.Range(westMinY, westMaxY);
+		transform.position = new Vector3(westX, westY, westPoint.position.z);
 	}
 
 	/// <summary>
@@ -111,26 +107,26 @@ public class MoveMeToSpawnPoints : MonoBehaviour
 		if (flipCoin == 1 && !stopDoingThis)
 		{
 			stopDoingThis = true;
-			Transform transform = spawnPointN;
-			Object.Instantiate(spawnIdentifierN, transform.transform.position, transform.transform.rotation);
+			Transform spawnPoint = spawnPointN;
+			Object.Instantiate(spawnIdentifierN, spawnPoint.position, spawnPoint.rotation);
 		}
 		if (flipCoin == 2 && !stopDoingThis)
 		{
 			stopDoingThis = true;
-			Transform transform2 = spawnPointS;
-			Object.Instantiate(spawnIdentifierS, transform2.transform.position, transform2.transform.rotation);
+			Transform spawnPoint = spawnPointS;
+			Object.Instantiate(spawnIdentifierS, spawnPoint.position, spawnPoint.rotation);
 		}
 		if (flipCoin == 3 && !stopDoingThis)
 		{
 			stopDoingThis = true;
-			Transform transform3 = spawnPointE;
-			Object.Instantiate(spawnIdentifierE, transform3.transform.position, transform3.transform.rotation);
+			Transform spawnPoint = spawnPointE;
+			Object.Instantiate(spawnIdentifierE, spawnPoint.position, spawnPoint.rotation);
 		}
 		if (flipCoin == 4 && !stopDoingThis)
 		{
 			stopDoingThis = true;
-			Transform transform4 = spawnPointW;
-			Object.Instantiate(spawnIdentifierW, transform4.transform.position, transform4.transform.rotation);
+			Transform spawnPoint = spawnPointW;
+			Object.Instantiate(spawnIdentifierW, spawnPoint.position, spawnPoint.rotation);
 		}
 	}
 }
