@@ -13,6 +13,6 @@ public class RandomScale : MonoBehaviour
 		// One value is used on all three axes, so proportions are kept; the defaults give 85% to
 		// 115% size.
 		randomScale = Random.Range(minScale, maxScale);
-		base.transform.localScale = new Vector3(randomScale, randomScale, randomScale);
+		transform.localScale = new Vector3(randomScale, randomScale, randomScale);
 	}
 }

@@ -12,6 +12,6 @@ public class RandomizeMyZLocation : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		base.transform.localPosition = new Vector3(0f, 0f, Random.Range(minZ, maxZ));
+		transform.localPosition = new Vector3(0f, 0f, Random.Range(minZ, maxZ));
 	}
 }

@@ -19,8 +19,8 @@ public class RandomizeMyZLocationOnUpdate : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		Vector3 localPosition = base.transform.localPosition;
+		Vector3 localPosition = transform.localPosition;
 		localPosition.z = theZ;
-		base.transform.localPosition = localPosition;
+		transform.localPosition = localPosition;
 	}
 }

@@ -9,6 +9,6 @@ public class RandomizeZ : MonoBehaviour
 	protected void Start()
 	{
 		// Only the Z tilt is randomized, anywhere from 0 to 360 degrees; X and Y angles are kept.
-		base.transform.localEulerAngles = new Vector3(base.transform.localEulerAngles.x, base.transform.localEulerAngles.y, Random.Range(minZ, maxZ));
+		transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, Random.Range(minZ, maxZ));
 	}
 }

@@ -14,12 +14,12 @@ public class RotateOrbitXZ : MonoBehaviour
 	{
 		// The start position becomes the orbit centre, so moving the object later does not shift
 		// its orbit.
-		centerPosition = base.transform.position;
+		centerPosition = transform.position;
 	}
 
 	protected void Update()
 	{
-		base.transform.position = new Vector3(Mathf.Sin(time) * radius, 0f, Mathf.Cos(time) * radius) + centerPosition;
+		transform.position = new Vector3(Mathf.Sin(time) * radius, 0f, Mathf.Cos(time) * radius) + centerPosition;
 		// Time is advanced after placing, so the first frame sits at (0, 0, radius) from the
 		// centre.
 		time += speed * Time.deltaTime;

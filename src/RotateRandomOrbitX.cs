@@ -24,7 +24,7 @@ public class RotateRandomOrbitX : MonoBehaviour
 	/// </summary>
 	protected void Start()
 	{
-		centerPosition = base.transform.position;
+		centerPosition = transform.position;
 		speed = Random.Range(minSpeed, maxSpeed);
 		radius = Random.Range(minRadius, maxRadius);
 	}
@@ -33,7 +33,7 @@ public class RotateRandomOrbitX : MonoBehaviour
 	{
 		// Sine on X alone gives a back-and-forth swing of plus or minus radius rather than a
 		// circle.
-		base.transform.position = new Vector3(Mathf.Sin(time) * radius, 0f, 0f) + centerPosition;
+		transform.position = new Vector3(Mathf.Sin(time) * radius, 0f, 0f) + centerPosition;
 		time += speed * Time.deltaTime;
 	}
 }

@@ -44,7 +44,7 @@ public class RotateRandomOrbitXYfixedZ : MonoBehaviour
 	/// </summary>
 	protected void Start()
 	{
-		centerPosition = base.transform.position;
+		centerPosition = transform.position;
 		speed = Random.Range(minSpeed, maxSpeed);
 		radius = Random.Range(minRadius, maxRadius);
 		Yspeed = Random.Range(YminSpeed, YmaxSpeed);
@@ -55,7 +55,7 @@ public class RotateRandomOrbitXYfixedZ : MonoBehaviour
 	{
 		// Y uses the same clock scaled by YTimeBoost, so with the default 10 it bobs ten times per
 		// X swing. X spans radius times stretch. Z is always centre.z plus fixedZ.
-		base.transform.position = new Vector3(Mathf.Sin(time) * radius * stretch, Mathf.Sin(time * YTimeBoost) * Yradius, fixedZ) + centerPosition;
+		transform.position = new Vector3(Mathf.Sin(time) * radius * stretch, Mathf.Sin(time * YTimeBoost) * Yradius, fixedZ) + centerPosition;
 		time += speed * Time.deltaTime;
 	}
 }
