@@ -516,7 +516,7 @@ public class Player : MonoBehaviour, Damageable {
             Debug.Log("------------------DIED!");
             // Pushed one unit toward the camera along negative z so the splat draws in front of
             // the floor.
-            GameObject blood = Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject; // Blood
+            GameObject blood = Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity); // Blood
 
             CameraController.AddScreenShakeOverTime(0.5f, 1.0f);
 
