@@ -38,7 +38,7 @@ public class SpawnPlayerOnStartLevel : MonoBehaviour
         {
             // A missing key yields 0; the index must be valid for both playerPrefabs and
             // playerNames.
-            currentPlayerSelected = UnityEngine.PlayerPrefs.GetInt("playerSelected");
+            currentPlayerSelected = PlayerPrefs.GetInt("playerSelected");
             SpawnPlayer();
         }
 
@@ -54,7 +54,7 @@ public class SpawnPlayerOnStartLevel : MonoBehaviour
         string playerName = playerNames[currentPlayerSelected];
         // The selected hero reads the shared "currentRank" key, whereas a random hero reads a
         // per-index key such as "player2Rank".
-        int rankNum = UnityEngine.PlayerPrefs.GetInt("currentRank");
+        int rankNum = PlayerPrefs.GetInt("currentRank");
 
         HUD.Instance.SetupPlayerUI(currentPlayerSelected, playerName, rankNum);
 
@@ -62,56 +62,56 @@ public class SpawnPlayerOnStartLevel : MonoBehaviour
         {
             // Saved values 1 to 11 map to Shotgun through SuperMachineGun; a missing key, 0 or any
             // other value gives Gun.
-            int wt = UnityEngine.PlayerPrefs.GetInt("weaponSelected");
+            int wt = PlayerPrefs.GetInt("weaponSelected");
 
 
             if (wt == 11)
             {
-                Player.Current.weaponType = global::WeaponType.SuperMachineGun;
+                Player.Current.weaponType = WeaponType.SuperMachineGun;
             }
             else if (wt == 10)
             {
-                Player.Current.weaponType = global::WeaponType.SuperShotgun;
+                Player.Current.weaponType = WeaponType.SuperShotgun;
             }
             else if (wt == 9)
             {
-                Player.Current.weaponType = global::WeaponType.HeavyMachineGun;
+                Player.Current.weaponType = WeaponType.HeavyMachineGun;
             }
             else if (wt == 8)
             {
-                Player.Current.weaponType = global::WeaponType.RocketLauncher;
+                Player.Current.weaponType = WeaponType.RocketLauncher;
             }
             else if (wt == 7)
             {
-                Player.Current.weaponType = global::WeaponType.Grenade;
+                Player.Current.weaponType = WeaponType.Grenade;
             }
             else if (wt == 6)
             {
-                Player.Current.weaponType = global::WeaponType.ThrowingAxe;
+                Player.Current.weaponType = WeaponType.ThrowingAxe;
             }
             else if (wt == 5)
             {
-                Player.Current.weaponType = global::WeaponType.Flamethrower;
+                Player.Current.weaponType = WeaponType.Flamethrower;
             }
             else if (wt == 4)
             {
-                Player.Current.weaponType = global::WeaponType.NinjaStar;
+                Player.Current.weaponType = WeaponType.NinjaStar;
             }
             else if (wt == 3)
             {
-                Player.Current.weaponType = global::WeaponType.Knife;
+                Player.Current.weaponType = WeaponType.Knife;
             }
             else if (wt == 2)
             {
-                Player.Current.weaponType = global::WeaponType.MachineGun;
+                Player.Current.weaponType = WeaponType.MachineGun;
             }
             else if (wt == 1)
             {
-                Player.Current.weaponType = global::WeaponType.Shotgun;
+                Player.Current.weaponType = WeaponType.Shotgun;
             }
             else
             {
-                Player.Current.weaponType = global::WeaponType.Gun;
+                Player.Current.weaponType = WeaponType.Gun;
             }
         }
         else
@@ -128,12 +128,12 @@ public class SpawnPlayerOnStartLevel : MonoBehaviour
     void SpawnRandomPlayer()
     {
         // Unlike SpawnPlayer, this path assigns no weapon and does not call SetPlayerWeapon.
-        flipCoin = UnityEngine.Random.Range(0, playerPrefabs.Length);
+        flipCoin = Random.Range(0, playerPrefabs.Length);
         Transform spawnedInstance = Instantiate(playerPrefabs[flipCoin], transform.position, Quaternion.identity);
         spawnedInstance.name = "PLAYER"; //NEEDED FOR THE CAMERA TO FIND THE PLAYER
 
         string playerName = playerNames[flipCoin];
-        int rankNum = UnityEngine.PlayerPrefs.GetInt("player" + flipCoin + "Rank");
+        int rankNum = PlayerPrefs.GetInt("player" + flipCoin + "Rank");
 
         HUD.Instance.SetupPlayerUI(flipCoin, playerName, rankNum);
     }
