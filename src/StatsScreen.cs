@@ -128,37 +128,37 @@ public class StatsScreen : MonoBehaviour
                 Deaths deathType = (Deaths)maxIndex;
                 Debug.Log("HighestKillType=" + deathType); 
 
-                int result = string.Compare(deathType.ToString(), "Bullets", true);
-                int result2 = string.Compare(deathType.ToString(), "Rockets", true);
-                int result3 = string.Compare(deathType.ToString(), "Flames", true);
-                int result4 = string.Compare(deathType.ToString(), "Grenades", true);
-                int result5 = string.Compare(deathType.ToString(), "Knife", true);
-                int result6 = string.Compare(deathType.ToString(), "Mines", true);
-                int result7 = string.Compare(deathType.ToString(), "Explosions", true);
-                int result8 = string.Compare(deathType.ToString(), "ByTouch", true);
+                int compareBullets = string.Compare(deathType.ToString(), "Bullets", true);
+                int compareRockets = string.Compare(deathType.ToString(), "Rockets", true);
+                int compareFlames = string.Compare(deathType.ToString(), "Flames", true);
+                int compareGrenades = string.Compare(deathType.ToString(), "Grenades", true);
+                int compareKnife = string.Compare(deathType.ToString(), "Knife", true);
+                int compareMines = string.Compare(deathType.ToString(), "Mines", true);
+                int compareExplosions = string.Compare(deathType.ToString(), "Explosions", true);
+                int compareByTouch = string.Compare(deathType.ToString(), "ByTouch", true);
 
-                if (result == 0) // Bullets
+                if (compareBullets == 0) // Bullets
                     statPlayerKilledMostOftenBy = killedMostOftenByBulletTextUI; 
                     
-                else if (result2 == 0) // Rockets
+                else if (compareRockets == 0) // Rockets
                     statPlayerKilledMostOftenBy = killedMostOftenByRocketTextUI;
 
-                else if (result3 == 0) // Flames
+                else if (compareFlames == 0) // Flames
                     statPlayerKilledMostOftenBy = killedMostOftenByFlameTextUI;
 
-                else if (result4 == 0) // Grenades
+                else if (compareGrenades == 0) // Grenades
                     statPlayerKilledMostOftenBy = killedMostOftenByGrenadeTextUI;
 
-                else if (result5 == 0) // Knife
+                else if (compareKnife == 0) // Knife
                     statPlayerKilledMostOftenBy = killedMostOftenByKnifeTextUI;
 
-                else if (result6 == 0) // Mines
+                else if (compareMines == 0) // Mines
                     statPlayerKilledMostOftenBy = killedMostOftenByMineTextUI;
 
-                else if (result7 == 0) // Explosions
+                else if (compareExplosions == 0) // Explosions
                     statPlayerKilledMostOftenBy = killedMostOftenByExplosionTextUI;
 
-                else if (result8 == 0) // ByTouch
+                else if (compareByTouch == 0) // ByTouch
                     statPlayerKilledMostOftenBy = killedMostOftenByTouchTextUI;
 
                 Debug.Log("statPlayerKilledMostOftenBy=" + statPlayerKilledMostOftenBy);
