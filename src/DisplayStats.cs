@@ -63,13 +63,13 @@ public class DisplayStats : MonoBehaviour
 
         if (totalRankTextUI != null)
         {
-            string currentRankText = PlayerDataGameObject.GetComponent<PlayerData>().playerRankNames[currentRank];;
+            string currentRankText = PlayerDataGameObject.GetComponent<PlayerData>().playerRankNames[currentRank];
 			totalRankTextUI.text = currentRankText;
         }
 
         if (totalRankImageUI != null)
         {
-			Sprite currentRankSprite = PlayerDataGameObject.GetComponent<PlayerData>().playerRankSprites[currentRank];;
+			Sprite currentRankSprite = PlayerDataGameObject.GetComponent<PlayerData>().playerRankSprites[currentRank];
             totalRankImageUI.GetComponent<Image>().sprite = currentRankSprite;
         }
     }
@@ -90,7 +90,7 @@ public class DisplayStats : MonoBehaviour
             }
             else
             {
-                int totalXPNextRank = PlayerDataGameObject.GetComponent<PlayerData>().XPLevels[currentRank + 1]; ;
+                int totalXPNextRank = PlayerDataGameObject.GetComponent<PlayerData>().XPLevels[currentRank + 1];
 
                 string totalXPText = totalXP + " / " + totalXPNextRank;
                 totalXPTextUI.text = totalXPText;
