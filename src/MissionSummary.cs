@@ -362,10 +362,10 @@ public class MissionSummary : MonoBehaviour
 			PlayerPrefs.SetInt("currentRank", currentRankNumber);
 			PlayerPrefs.Save();
 
-			var signUpEvent = "playerRankUp";
+			var analyticsLabel = "playerRankUp";
 			var data = new Dictionary<string, object>();
 			data.Add("newRankNum", currentRankNumber);
-			Analytics.CustomEvent(signUpEvent, data);
+			Analytics.CustomEvent(analyticsLabel, data);
 
 			// Cleared so a repeated call does not promote again without a fresh
 			// CheckNumberOfLevelsToIncrease.
