@@ -100,11 +100,9 @@ public class StatsLevelComplete : MonoBehaviour
 			{
 			PlayerNameTextUI.text = PlayerData.playerNameString;
 			
-			var newSprite = PlayerData.playerPortraitSprite;
-			PlayerPortraitSpriteUI.GetComponent<Image>().sprite = newSprite;
+			PlayerPortraitSpriteUI.GetComponent<Image>().sprite = PlayerData.playerPortraitSprite;
 			
-			var newSprite2 = PlayerData.playerRankSprite;
-			PlayerRankSpriteUI.GetComponent<Image>().sprite = newSprite2;
+			PlayerRankSpriteUI.GetComponent<Image>().sprite = PlayerData.playerRankSprite;
 
 			PlayerRankTextUI.text = PlayerData.playerRankName;
 			
