@@ -182,8 +182,8 @@ public class showLevelButton : MonoBehaviour
 			child.color = new Color(1f, 1f, 1f, buttonLockedAlpha);
 
 		}
-		var imageGroupTwos = GetComponentsInChildren<Text>();
-		foreach(var child in imageGroupTwos)
+		var textGroups = GetComponentsInChildren<Text>();
+		foreach(var child in textGroups)
 		{
 			child.color = new Color(1f, 1f, 1f, buttonTextLockedAlpha);
 		}
