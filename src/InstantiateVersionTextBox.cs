@@ -43,19 +43,19 @@ public class InstantiateVersionTextBox : MonoBehaviour
 
 		// Instantiate version number
 
-		var prefab = GameObject.Instantiate(myPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+		var versionTextBox = GameObject.Instantiate(myPrefab, transform.position - Vector3.forward, Quaternion.identity);
 
 
 
 		// Find parent
 
-		prefab.transform.parent = GameObject.Find ("Instantiate Version Text Box Here").transform;
+		versionTextBox.transform.parent = GameObject.Find ("Instantiate Version Text Box Here").transform;
 
 
 
 		// Make it's scale = (1,1,1)
 
-		prefab.transform.localScale = new Vector3(1,1,1);
+		versionTextBox.transform.localScale = new Vector3(1,1,1);
 
 
 
