@@ -107,8 +107,8 @@ public class CampaignButton : MonoBehaviour {
 			
 			// Each mission's pref holds a score added straight into the total, so the per-mission
 			// maximum is taken as 4.
-			int missionNum = PlayerPrefs.GetInt("level" + listOfMissions[i]);
-			numMissionsCompleted = numMissionsCompleted + missionNum;
+			int missionScore = PlayerPrefs.GetInt("level" + listOfMissions[i]);
+			numMissionsCompleted = numMissionsCompleted + missionScore;
 
 		}
 
