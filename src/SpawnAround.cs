@@ -76,7 +76,7 @@ class SpawnAround : MonoBehaviour
 			if (parent == null)
 			{
 
-				var go = Instantiate(prefab, transform.position + pos, Quaternion.identity) as GameObject;
+				var go = Instantiate(prefab, transform.position + pos, Quaternion.identity);
 
 				go.transform.parent = transform;
 
@@ -84,7 +84,7 @@ class SpawnAround : MonoBehaviour
 			else
 			{
 
-				var go = Instantiate(prefab, parent.position + pos, Quaternion.identity) as GameObject;
+				var go = Instantiate(prefab, parent.position + pos, Quaternion.identity);
 
 				go.transform.parent = parent;
 

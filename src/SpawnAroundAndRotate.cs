@@ -71,7 +71,7 @@ class SpawnAroundAndRotate : MonoBehaviour
 
 			{
 
-				var go = Instantiate(prefab, transform.position + pos, Quaternion.identity) as GameObject;
+				var go = Instantiate(prefab, transform.position + pos, Quaternion.identity);
 
 				go.transform.parent = transform;
 
@@ -80,7 +80,7 @@ class SpawnAroundAndRotate : MonoBehaviour
 
 			{
 
-				var go = Instantiate(prefab, parent.position + pos, Quaternion.identity) as GameObject;
+				var go = Instantiate(prefab, parent.position + pos, Quaternion.identity);
 
 				go.transform.parent = parent;
 

@@ -99,7 +99,7 @@ public class SpawnChoppas : MonoBehaviour
 
             // Create a prefab
 
-            var prefab = GameObject.Instantiate(prefabChoppa, transform.position, transform.rotation) as GameObject;
+            var prefab = GameObject.Instantiate(prefabChoppa, transform.position, transform.rotation);
 
 
 
