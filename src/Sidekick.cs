@@ -280,7 +280,7 @@ public class Sidekick : MonoBehaviour, Damageable
 			}
 			else
 			{
-				GameObject bloodInstance = Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity) as GameObject;
+				GameObject bloodInstance = Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
 				Destroy(bloodInstance.gameObject, 1.0f);
 			}
 
@@ -454,7 +454,7 @@ public class Sidekick : MonoBehaviour, Damageable
 		if(isDeathPrefabPooled){
 			Transform deathInstance = PoolManager.Pools["Projectiles"].Spawn(deathPrefab,transform.position - Vector3.forward,Quaternion.identity);
 		}else{
-			GameObject deathInstance = Instantiate(deathPrefab,transform.position - Vector3.forward,Quaternion.identity) as GameObject;
+			GameObject deathInstance = Instantiate(deathPrefab,transform.position - Vector3.forward,Quaternion.identity);
 			Destroy(deathInstance.gameObject, timeTillDestroyDeathPrefab);
 		}
 
@@ -1317,7 +1317,7 @@ public class Sidekick : MonoBehaviour, Damageable
 
 				LevelControl.IncrementRescueTotal();
 
-				GameObject instance = Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+				GameObject instance = Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
 				if (prisonerPopupPrefab != null)
 				{
 					prisonerPopupPrefab.SetActive(true);
@@ -1350,7 +1350,7 @@ public class Sidekick : MonoBehaviour, Damageable
 
 				LevelControl.IncrementRescueTotal();
 
-				GameObject instance = Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+				GameObject instance = Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
 				if (prisonerPopupPrefab != null)
 				{
 					prisonerPopupPrefab.SetActive(true);
@@ -1383,7 +1383,7 @@ public class Sidekick : MonoBehaviour, Damageable
 
 				LevelControl.IncrementRescueTotal();
 
-				GameObject instance = Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+				GameObject instance = Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
 				if (prisonerPopupPrefab != null)
 				{
 					prisonerPopupPrefab.SetActive(true);

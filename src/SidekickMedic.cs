@@ -163,7 +163,7 @@ public class SidekickMedic : MonoBehaviour
         }
         else {
 
-            GameObject projectile = Instantiate(dropItemAfterSomeTimePrefab[Random.Range(0, dropItemAfterSomeTimePrefab.Length)], transform.position + localOffset, Quaternion.identity) as GameObject; //spawn object
+            GameObject projectile = Instantiate(dropItemAfterSomeTimePrefab[Random.Range(0, dropItemAfterSomeTimePrefab.Length)], transform.position + localOffset, Quaternion.identity); //spawn object
 
         }
 

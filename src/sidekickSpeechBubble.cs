@@ -53,7 +53,7 @@ public class sidekickSpeechBubble : MonoBehaviour
     void SpeechBubble() {
 
         if (speechBubblePrefab != null && !stopLaunchingSpeechBubbles) {
-            GameObject speechBubble = Instantiate(speechBubblePrefab, transform.position, Quaternion.identity) as GameObject; //spawn object
+            GameObject speechBubble = Instantiate(speechBubblePrefab, transform.position, Quaternion.identity); //spawn object
             speechBubble.transform.parent = gameObject.transform;
         }
 
