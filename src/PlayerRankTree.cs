@@ -103,7 +103,7 @@ public class PlayerRankTree : MonoBehaviour
                 PlayerXPGameobject[XPValue].gameObject.SetActive(true);
 
                 //SHOW REQUIRED XP IN FADED COLOR
-                PlayerXPGameobject[XPValue].GetComponent<Text>().text = PlayerData.Instance.XPLevels[XPValue].ToString(); ;
+                PlayerXPGameobject[XPValue].GetComponent<Text>().text = PlayerData.Instance.XPLevels[XPValue].ToString();
                 PlayerXPGameobject[XPValue].GetComponent<Text>().color = new Color(1f, 1f, 1f, 0.5f);
             }
         }
